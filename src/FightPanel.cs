@@ -58,8 +58,8 @@ public class FightPanel : BaseMonoBehaviour {
 
 	private void testAttack(bool left)
 	{
-		// The attack stops when every hero on the target side is dead.
-		if (checkAllDead (!left)) {
+		// The attack stops when every hero on the attacking side, the side hit last, is dead.
+		if (checkAllDead (left)) {
 			print ("Game Over");
 			return;
 		}

@@ -113,6 +113,7 @@ public class InputKeyPanel : BaseMonoBehaviour
 
     public void show()
     {
+        Socket.Send(CMD.ActGift_getinfo);
     }
 
     private void onClick(GameObject go)

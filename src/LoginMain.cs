@@ -506,7 +506,7 @@ public class LoginMain : BaseMonoBehaviour
                     Data.role.initData(dic);
                     Data.role.init();
                     Data.role.local_time = Data.role.server_time;
-                    WWW downLoadMsg = new WWW("http://stats.game.example/Tool_Stat/up/channel/"+BralezaSDK.instance.getChannel()+"/uid/"+username.value+"/type/logined/plat/"+Application.platform + "/sign/" + TakenTools.getSign(BralezaSDK.instance.getChannel()+username.value + "logined" + Application.platform));
+                    WWW downLoadMsg = new WWW("http://" + GlobalTools.StatsUrl + "/Tool_Stat/up/channel/"+BralezaSDK.instance.getChannel()+"/uid/"+username.value+"/type/logined/plat/"+Application.platform + "/sign/" + TakenTools.getSign(BralezaSDK.instance.getChannel()+username.value + "logined" + Application.platform));
 
                     
                     Manager.Game_Login(Data.role.uid, GameManager.Gender.reyun_o, "-1", Data.role.server_id + "", Data.role.level, Data.role.role_name); //SDK_上报接口

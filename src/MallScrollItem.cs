@@ -32,6 +32,8 @@ public class MallScrollItem : BaseMonoBehaviour {
                 // Pay parameters: amount 1, pack name, then id|channel|server id as extra data and
                 // the id as a string.
                 Manager.pay(1, _dinfo.name, _dinfo.id.ToString() + "|" + Manager.loginMsg.channel + "|" + Data.role.server_id, _dinfo.id + string.Empty);
+            } else if (_info != null) {
+                NGUITools.FindInParents<MallPanel>(gameObject).detailPanel.show(_info);
             }
         } else if (go == sellBtn) {
         }

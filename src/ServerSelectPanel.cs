@@ -113,7 +113,7 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 		// reportBraleza sets the flag.
 		if (!isFirst) {
 
-			WWW request = new WWW ("http://stats.game.example/Tool_Stat/up/channel/" + BralezaSDK.instance.getChannel () + "/uid/" + Data.role.uid + "/type/reg/plat/" + Application.platform + "/sign/" + TakenTools.getSign (BralezaSDK.instance.getChannel () + Data.role.uid + "reg" + Application.platform));
+			WWW request = new WWW ("http://" + GlobalTools.StatsUrl + "/Tool_Stat/up/channel/" + BralezaSDK.instance.getChannel () + "/uid/" + Data.role.uid + "/type/reg/plat/" + Application.platform + "/sign/" + TakenTools.getSign (BralezaSDK.instance.getChannel () + Data.role.uid + "reg" + Application.platform));
 		}
 		reportBraleza ();
 	}

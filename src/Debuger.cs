@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public static class Debuger
+{
+	public static bool EnableLog = true;
+
+	public static void Log(object message)
+	{
+		if (EnableLog) {
+			Debug.Log(message);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 配置表的一行
+/// </summary>
+public class main
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 配置表的一行
+/// </summary>
+public class wow_season_rank_reward
+{
+	public string reward { get; set; }
+}
