@@ -48,7 +48,10 @@ public static class Host
 		string url = "127.0.0.1:" + HttpPort;
 		Engine.RegisterText("GameSetting", "GameUrl=" + url + "\nStatsUrl=" + url + "\nGameDebug=" + (debug ? 1 : 0) + "\nClient=1.100.0.3");
 		Scenes.Register();
+		// what a new process of the game starts with
 		BanquanPanel.isShow = false;
+		Debuger.EnableLog = true;
+		GlobalTools.VIP = false;
 		Engine.LoadScene(GlobalTools.FirstStage);
 	}
 
