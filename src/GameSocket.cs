@@ -5,12 +5,13 @@ using System.IO;
 using System.IO.Compression;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using LitJson;
 using UnityEngine;
 
 /// <summary>
 /// 与游戏服务器的长连接。每条消息为4字节长度(大端)加UTF-8的json {"cmd","data"}，
-/// 出错时为 {"cmd","error"}。消息在后台线程读取，在主线程的Update里分发。
+/// 出错时为 {"cmd","error"}。连接和读取在后台线程，消息在主线程的Update里分发。
 /// </summary>
 public class GameSocket : UnitySingleton<GameSocket>
 {
@@ -25,12 +26,20 @@ public class GameSocket : UnitySingleton<GameSocket>
 	{
 		Close();
 		TcpClient tcp = client = new TcpClient();
-		tcp.ConnectAsync(ip, port).ContinueWith(task => {
-			actions.Enqueue(() => callback(task.Status == System.Threading.Tasks.TaskStatus.RanToCompletion));
-			if (task.Status == System.Threading.Tasks.TaskStatus.RanToCompletion) {
+		Thread thread = new Thread(() => {
+			bool connected = true;
+			try {
+				tcp.Connect(ip, port);
+			} catch (Exception) {
+				connected = false;
+			}
+			actions.Enqueue(() => callback(connected));
+			if (connected) {
 				read(tcp);
 			}
 		});
+		thread.IsBackground = true;
+		thread.Start();
 	}
 
 	private void read(TcpClient tcp)

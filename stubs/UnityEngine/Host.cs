@@ -41,8 +41,8 @@ namespace EngineHost
 
 		public static void Reset()
 		{
-			foreach (var g in roots.ToArray()) Kill(g);
-			roots.Clear(); doomed.Clear(); invs.Clear(); cos.Clear(); scenes.Clear(); prefabs.Clear(); made.Clear();
+			// objects that an OnDisable or OnDestroy creates while everything goes are destroyed too
+			while (roots.Count > 0) foreach (var g in roots.ToArray()) Kill(g); doomed.Clear(); invs.Clear(); cos.Clear(); scenes.Clear(); prefabs.Clear(); made.Clear();
 			texts.Clear(); ops.Clear(); gui.Clear(); Log.Clear(); PlayerPrefs.d.Clear(); Movies.Played.Clear();
 			next = ActiveScene = null; time = dt = 0; frame = 0; building = 0;
 			GUIUtility.systemCopyBuffer = ""; Seed = 1; App.Def();

@@ -37,8 +37,16 @@ public abstract class GameTest : IDisposable
 		Start();
 		server.CreateRole(name);
 		bool ok = Host.LoginToIndex(name);
-		Assert.True(ok, Engine.ActiveScene + " " + string.Join("\n", Engine.Log));
+		Assert.True(ok, Engine.ActiveScene + " tips=" + string.Join(",", Tips()) + " active=" + Host.Active("UI Root/ServerSelectPanel") + " roots=" + string.Join(",", Engine.Roots.Select(g => g.name + (g.activeInHierarchy ? "" : "(off)"))) + " time=" + Time.time);
 		return name;
+	}
+
+	/// <summary>How many lines of the server's record (read under its lock) match.</summary>
+	protected static int Count(System.Collections.Generic.List<string> record, Func<string, bool> match)
+	{
+		lock (record) {
+			return record.Count(match);
+		}
 	}
 
 	protected static string[] Tips()

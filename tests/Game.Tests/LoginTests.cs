@@ -133,8 +133,8 @@ public class LoginTests : GameTest
 		Assert.Equal("Index", GlobalTools.NextStage);
 		Assert.Contains(Sdk.Calls, call => call.StartsWith("setExtData") && call.Contains("\"ROLE_ID\":\"" + role.uid + "\""));
 		Assert.Contains(Sdk.Calls, call => call.StartsWith("Game_Login " + role.uid + "|reyun_o|-1|3|5|" + name));
-		Assert.Contains(server.Stats, path => path.StartsWith("/Tool_Stat/up/channel/test/uid/" + name + "/type/logined/plat/Android/sign/"));
-		Assert.Contains(server.Stats, path => path.StartsWith("/Tool_Version/loginServer/pf/test/name/" + name + "/serverid/3/sign/" + TakenTools.getSign("test" + name + "3")));
+		Assert.True(Host.Wait(() => Count(server.Stats, path => path.StartsWith("/Tool_Stat/up/channel/test/uid/" + name + "/type/logined/plat/Android/sign/")) == 1));
+		Assert.True(Host.Wait(() => Count(server.Stats, path => path.StartsWith("/Tool_Version/loginServer/pf/test/name/" + name + "/serverid/3/sign/" + TakenTools.getSign("test" + name + "3"))) == 1));
 		Assert.True(Host.Wait(() => Engine.ActiveScene == "Index"));
 	}
 
@@ -196,7 +196,7 @@ public class LoginTests : GameTest
 		Host.Type("UI Root/panels/CreatePanel/nameInput", "Hero " + name);
 		Host.Click("UI Root/panels/CreatePanel/okBtn");
 		Assert.True(Host.Wait(() => Engine.ActiveScene == "Index"));
-		Assert.Contains(server.Received, line => line.StartsWith("Role_create") && line.Contains("\"roleName\":\"Hero " + name + "\"") && line.Contains("\"mode\":1"));
+		Assert.Equal(1, Count(server.Received, line => line.StartsWith("Role_create") && line.Contains("\"roleName\":\"Hero " + name + "\"") && line.Contains("\"mode\":1")));
 		Assert.Equal("Hero " + name, BaseData.Data.role.role_name);
 	}
 
