@@ -9,61 +9,61 @@ namespace DG.Tweening
 
 	public abstract class Tween
 	{
-		internal TweenCallback done;
-		internal abstract bool Tick(float dt);
+		internal TweenCallback onComplete;
+		internal abstract bool Tick(float deltaTime); // true once finished
 	}
 
 	public abstract class Tweener : Tween { }
 
 	sealed class ScaleTween : Tweener
 	{
-		internal Transform t;
-		internal Vector3 a, b;
-		internal float d, e;
-		internal override bool Tick(float dt)
+		internal Transform target;
+		internal Vector3 from, to;
+		internal float duration, elapsed;
+		internal override bool Tick(float deltaTime)
 		{
-			if (!t) return true;
-			e += dt;
-			float f = d > 0 ? System.Math.Min(1, e / d) : 1;
-			t.localScale = Vector3.Lerp(a, b, f);
-			if (f < 1) return false;
-			done?.Invoke();
+			if (!target) return true;
+			elapsed += deltaTime;
+			float factor = duration > 0 ? System.Math.Min(1, elapsed / duration) : 1;
+			target.localScale = Vector3.Lerp(from, to, factor);
+			if (factor < 1) return false;
+			onComplete?.Invoke();
 			return true;
 		}
 	}
 
 	sealed class TweenRunner : MonoBehaviour
 	{
-		void Update() { foreach (var t in DOTween.all.ToArray()) if (t.Tick(Time.deltaTime)) DOTween.all.Remove(t); }
+		void Update() { foreach (var tween in DOTween.running.ToArray()) if (tween.Tick(Time.deltaTime)) DOTween.running.Remove(tween); }
 	}
 
 	public class DOTween
 	{
-		internal static readonly List<Tween> all = new List<Tween>();
-		static TweenRunner r;
-		static DOTween() => Engine.OnReset += () => { all.Clear(); r = null; };
+		internal static readonly List<Tween> running = new List<Tween>();
+		static TweenRunner runner;
+		static DOTween() => Engine.OnReset += () => { running.Clear(); runner = null; };
 		public static void Init() { }
-		internal static T Add<T>(T t) where T : Tween
+		internal static T Add<T>(T tween) where T : Tween
 		{
-			if (!r)
+			if (!runner)
 			{
-				var g = new GameObject("[DOTween]");
-				Object.DontDestroyOnLoad(g);
-				r = g.AddComponent<TweenRunner>();
+				var host = new GameObject("[DOTween]");
+				Object.DontDestroyOnLoad(host);
+				runner = host.AddComponent<TweenRunner>();
 			}
-			all.Add(t);
-			return t;
+			running.Add(tween);
+			return tween;
 		}
 	}
 
 	public static class ShortcutExtensions
 	{
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
-			DOTween.Add(new ScaleTween { t = target, a = target.localScale, b = endValue, d = duration });
+			DOTween.Add(new ScaleTween { target = target, from = target.localScale, to = endValue, duration = duration });
 	}
 
 	public static class TweenSettingsExtensions
 	{
-		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.done = action; return t; }
+		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 	}
 }

@@ -9,12 +9,12 @@ namespace MMT
 		public delegate void OnFinished(MobileMovieTexture sender);
 		public event OnFinished onFinished;
 		public bool isPlaying { get; private set; }
-		float s;
+		float startTime;
 		public void Stop() => isPlaying = false;
-		void OnEnable() { isPlaying = true; s = Time.time; }
+		void OnEnable() { isPlaying = true; startTime = Time.time; }
 		void Update()
 		{
-			if (!isPlaying || Time.time < s + duration - 1e-4f) return;
+			if (!isPlaying || Time.time < startTime + duration - 1e-4f) return;
 			isPlaying = false;
 			onFinished?.Invoke(this);
 		}

@@ -31,15 +31,15 @@ public class UIInput : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
 	public int group;
-	bool v;
+	bool state;
 	public bool value
 	{
-		get => v;
+		get => state;
 		set
 		{
-			v = value;
+			state = value;
 			if (value && group != 0)
-				foreach (var c in Engine.All(false)) if (c is UIToggle t && t != this && t.group == group) t.v = false;
+				foreach (var component in Engine.AllComponents(false)) if (component is UIToggle other && other != this && other.group == group) other.state = false;
 		}
 	}
 	public void OnClick() { if (group != 0) value = true; else value = !value; }
@@ -51,13 +51,13 @@ public class UIGrid : MonoBehaviour
 	public int maxPerLine;
 	public void Reposition()
 	{
-		int i = 0;
-		foreach (var k in transform.kids)
-			if (k.go.activeSelf)
+		int index = 0;
+		foreach (var child in transform.children)
+			if (child.owner.activeSelf)
 			{
-				int c = maxPerLine > 0 ? i % maxPerLine : 0, r = maxPerLine > 0 ? i / maxPerLine : i;
-				k.localPosition = new Vector3(c * cellWidth, -r * cellHeight);
-				i++;
+				int column = maxPerLine > 0 ? index % maxPerLine : 0, row = maxPerLine > 0 ? index / maxPerLine : index;
+				child.localPosition = new Vector3(column * cellWidth, -row * cellHeight);
+				index++;
 			}
 	}
 }
@@ -66,8 +66,8 @@ public class UITable : MonoBehaviour
 {
 	public void Reposition()
 	{
-		int i = 0;
-		foreach (var k in transform.kids) if (k.go.activeSelf) k.localPosition = new Vector3(0, -100 * i++);
+		int index = 0;
+		foreach (var child in transform.children) if (child.owner.activeSelf) child.localPosition = new Vector3(0, -100 * index++);
 	}
 }
 
@@ -76,9 +76,9 @@ public class UIDragScrollView : MonoBehaviour { }
 
 public class UIFont : MonoBehaviour
 {
-	Material m;
+	Material ownMaterial;
 	public Font dynamicFont { get; set; }
-	public Material material { get => dynamicFont != null ? dynamicFont.material : m; set => m = value; }
+	public Material material { get => dynamicFont != null ? dynamicFont.material : ownMaterial; set => ownMaterial = value; }
 }
 
 public class UISpriteAnimation : MonoBehaviour
@@ -98,8 +98,8 @@ public class UIEventListener : MonoBehaviour
 	public BoolDelegate onPress;
 	public static UIEventListener Get(GameObject go)
 	{
-		var l = go.GetComponent<UIEventListener>();
-		return l ? l : go.AddComponent<UIEventListener>();
+		var listener = go.GetComponent<UIEventListener>();
+		return listener ? listener : go.AddComponent<UIEventListener>();
 	}
 	public void OnClick() => onClick?.Invoke(gameObject);
 	public void OnPress(bool pressed) => onPress?.Invoke(gameObject, pressed);
@@ -110,7 +110,7 @@ public static class NGUITools
 	public static GameObject AddChild(GameObject parent, GameObject prefab) => Engine.Clone(prefab, parent.transform, out _);
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
-		for (var t = go ? go.transform : null; t != null; t = t.parent) { var c = t.GetComponent<T>(); if (c) return c; }
+		for (var node = go ? go.transform : null; node != null; node = node.parent) { var found = node.GetComponent<T>(); if (found) return found; }
 		return null;
 	}
 }
@@ -118,20 +118,20 @@ public static class NGUITools
 public class EventDelegate
 {
 	public delegate void Callback();
-	Callback c;
-	bool once;
+	Callback callback;
+	bool oneShot;
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) => Add(list, callback, false);
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
-		var d = list.Find(x => x.c == callback);
-		if (d == null) list.Add(d = new EventDelegate { c = callback });
-		d.once = oneShot;
-		return d;
+		var entry = list.Find(existing => existing.callback == callback);
+		if (entry == null) list.Add(entry = new EventDelegate { callback = callback });
+		entry.oneShot = oneShot;
+		return entry;
 	}
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
-		foreach (var d in list.ToArray()) { if (d.once) list.Remove(d); d.c?.Invoke(); }
+		foreach (var entry in list.ToArray()) { if (entry.oneShot) list.Remove(entry); entry.callback?.Invoke(); }
 	}
 }
 
@@ -142,29 +142,29 @@ public abstract class UITweener : MonoBehaviour
 	public float delay, duration = 1;
 	public bool ignoreTimeScale;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	float f, w;
-	bool on;
-	internal abstract void Apply(float t);
-	public void ResetToBeginning() { f = 0; Apply(0); }
-	public void PlayForward() { on = true; w = delay; }
+	float factor, delayLeft;
+	bool playing;
+	internal abstract void Apply(float factor);
+	public void ResetToBeginning() { factor = 0; Apply(0); }
+	public void PlayForward() { playing = true; delayLeft = delay; }
 	void Update()
 	{
-		if (!on) return;
-		if (w > 0) { w -= Time.deltaTime; return; }
-		f = duration > 0 ? System.Math.Min(1, f + Time.deltaTime / duration) : 1;
-		Apply(f);
-		if (f >= 1) { on = false; EventDelegate.Execute(onFinished); }
+		if (!playing) return;
+		if (delayLeft > 0) { delayLeft -= Time.deltaTime; return; }
+		factor = duration > 0 ? System.Math.Min(1, factor + Time.deltaTime / duration) : 1;
+		Apply(factor);
+		if (factor >= 1) { playing = false; EventDelegate.Execute(onFinished); }
 	}
 }
 public class TweenPosition : UITweener
 {
 	public Vector3 from, to;
-	internal override void Apply(float t) => transform.localPosition = Vector3.Lerp(from, to, t);
+	internal override void Apply(float factor) => transform.localPosition = Vector3.Lerp(from, to, factor);
 }
 public class TweenScale : UITweener
 {
 	public Vector3 from, to;
-	internal override void Apply(float t) => transform.localScale = Vector3.Lerp(from, to, t);
+	internal override void Apply(float factor) => transform.localScale = Vector3.Lerp(from, to, factor);
 }
 
 public class UITooltip : MonoBehaviour
@@ -179,16 +179,17 @@ namespace EngineHost
 	{
 		static UI() => Engine.OnReset += () => Tooltip = null;
 		public static string Tooltip { get; internal set; }
-		public static bool Click(GameObject go) => Send(go, "OnClick");
-		public static bool Press(GameObject go, bool pressed) => Send(go, "OnPress", pressed);
-		public static void Drop(GameObject dragged, GameObject target) { foreach (var c in target.comps.ToArray()) Engine.Call(c, "OnDrop", dragged); }
+		public static bool Click(GameObject go) => SendToComponents(go, "OnClick");
+		public static bool Press(GameObject go, bool pressed) => SendToComponents(go, "OnPress", pressed);
+		public static void Drop(GameObject dragged, GameObject target) { foreach (var component in target.components.ToArray()) Engine.Call(component, "OnDrop", dragged); }
 		public static void Submit(UIInput input) => EventDelegate.Execute(input.onSubmit);
-		public static void GuiClick(string text) => Engine.gui.Add(text);
-		static bool Send(GameObject g, string n, params object[] a)
+		public static void GuiClick(string text) => Engine.guiClicks.Add(text);
+		static bool SendToComponents(GameObject target, string method, params object[] args)
 		{
-			if (!g || !g.activeInHierarchy) return false;
-			foreach (var c in g.comps) if (c is UIButton b && !b.isEnabled || c is Collider k && !k.enabled) return false;
-			foreach (var c in g.comps.ToArray()) Engine.Call(c, n, a);
+			if (!target || !target.activeInHierarchy) return false;
+			foreach (var component in target.components)
+				if (component is UIButton button && !button.isEnabled || component is Collider collider && !collider.enabled) return false;
+			foreach (var component in target.components.ToArray()) Engine.Call(component, method, args);
 			return true;
 		}
 	}

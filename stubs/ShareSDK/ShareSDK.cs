@@ -30,25 +30,25 @@ namespace cn.sharesdk.unity3d
 		public DevInfoSet devInfo = new DevInfoSet();
 		public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
 		public EventHandler authHandler, shareHandler, showUserHandler, getFriendsHandler, followFriendHandler;
-		readonly HashSet<PlatformType> ok = new HashSet<PlatformType>();
-		int req;
+		readonly HashSet<PlatformType> ready = new HashSet<PlatformType>();
+		int lastRequest;
 		public void init()
 		{
-			ok.Clear();
-			if (!string.IsNullOrEmpty(devInfo.wechat.app_id)) ok.Add(PlatformType.WeChat);
-			if (!string.IsNullOrEmpty(devInfo.wechatMoments.app_id)) ok.Add(PlatformType.WeChatMoments);
+			ready.Clear();
+			if (!string.IsNullOrEmpty(devInfo.wechat.app_id)) ready.Add(PlatformType.WeChat);
+			if (!string.IsNullOrEmpty(devInfo.wechatMoments.app_id)) ready.Add(PlatformType.WeChatMoments);
 		}
 		public int ShareContent(PlatformType platform, ShareContent content)
 		{
-			int id = ++req;
-			var img = content.image;
-			bool has = !string.IsNullOrEmpty(img) && (img.StartsWith("http://") || img.StartsWith("https://") || File.Exists(img));
-			bool go = ok.Contains(platform) && has;
-			var st = go ? Share.Answer : ResponseState.Fail;
-			if (go) Share.Shared.Add((platform, img, content.title));
-			var data = st == ResponseState.Success ? new Hashtable { ["platform"] = platform }
-				: new Hashtable { ["msg"] = go ? "share " + st : has ? "not initialised" : "no image", ["stack"] = "" };
-			shareHandler?.Invoke(id, st, platform, data);
+			int id = ++lastRequest;
+			var image = content.image;
+			bool hasImage = !string.IsNullOrEmpty(image) && (image.StartsWith("http://") || image.StartsWith("https://") || File.Exists(image));
+			bool shared = ready.Contains(platform) && hasImage;
+			var state = shared ? Share.Answer : ResponseState.Fail;
+			if (shared) Share.Shared.Add((platform, image, content.title));
+			var data = state == ResponseState.Success ? new Hashtable { ["platform"] = platform }
+				: new Hashtable { ["msg"] = shared ? "share " + state : hasImage ? "not initialised" : "no image", ["stack"] = "" };
+			shareHandler?.Invoke(id, state, platform, data);
 			return id;
 		}
 	}

@@ -22,17 +22,18 @@ namespace UnityEngine
 		public bool LoadImage(byte[] data) => data != null && data.Length > 0;
 		public byte[] EncodeToJPG(int quality)
 		{
-			var o = new List<byte> { 0xFF, 0xD8, 0xFF, 0xDB, 0, 67, 0 };
-			for (int i = 0; i < 64; i++) o.Add(1);
-			o.AddRange(new byte[] { 0xFF, 0xC0, 0, 11, 8, (byte)(height >> 8), (byte)height, (byte)(width >> 8), (byte)width, 1, 1, 0x11, 0 });
-			o.AddRange(new byte[] { 0xFF, 0xC4, 0, 38 });
-			foreach (var c in new byte[] { 0x00, 0x10 }) { o.Add(c); o.Add(1); o.AddRange(new byte[15]); o.Add(0); }
-			o.AddRange(new byte[] { 0xFF, 0xDA, 0, 8, 1, 1, 0, 0, 63, 0 });
+			// a black greyscale baseline JPEG: Huffman code "0" = symbol 0, so each 8x8 block is 2 zero bits
+			var jpeg = new List<byte> { 0xFF, 0xD8, 0xFF, 0xDB, 0, 67, 0 };
+			for (int i = 0; i < 64; i++) jpeg.Add(1);
+			jpeg.AddRange(new byte[] { 0xFF, 0xC0, 0, 11, 8, (byte)(height >> 8), (byte)height, (byte)(width >> 8), (byte)width, 1, 1, 0x11, 0 });
+			jpeg.AddRange(new byte[] { 0xFF, 0xC4, 0, 38 });
+			foreach (var tableClass in new byte[] { 0x00, 0x10 }) { jpeg.Add(tableClass); jpeg.Add(1); jpeg.AddRange(new byte[15]); jpeg.Add(0); }
+			jpeg.AddRange(new byte[] { 0xFF, 0xDA, 0, 8, 1, 1, 0, 0, 63, 0 });
 			int bits = 2 * ((width + 7) / 8) * ((height + 7) / 8);
-			o.AddRange(new byte[bits / 8]);
-			if (bits % 8 != 0) o.Add((byte)(0xFF >> (bits % 8)));
-			o.Add(0xFF); o.Add(0xD9);
-			return o.ToArray();
+			jpeg.AddRange(new byte[bits / 8]);
+			if (bits % 8 != 0) jpeg.Add((byte)(0xFF >> (bits % 8)));
+			jpeg.Add(0xFF); jpeg.Add(0xD9);
+			return jpeg.ToArray();
 		}
 	}
 
@@ -40,14 +41,14 @@ namespace UnityEngine
 
 	public sealed class Font : Object
 	{
-		readonly HashSet<char> cs = new HashSet<char>();
+		readonly HashSet<char> requested = new HashSet<char>();
 		public Material material { get; set; } = new Material { mainTexture = new Texture2D(128, 128) };
 		public void RequestCharactersInTexture(string characters)
 		{
-			foreach (var c in characters) cs.Add(c);
-			int n = 128;
-			while ((n / 32) * (n / 32) < cs.Count) n *= 2;
-			material.mainTexture = new Texture2D(n, n);
+			foreach (var character in characters) requested.Add(character);
+			int size = 128;
+			while ((size / 32) * (size / 32) < requested.Count) size *= 2;
+			material.mainTexture = new Texture2D(size, size);
 		}
 	}
 
@@ -61,21 +62,21 @@ namespace UnityEngine
 	{
 		public static Object Load(string path)
 		{
-			var n = Path.GetFileName(path);
-			if (Engine.prefabs.TryGetValue(path, out var b))
+			var name = Path.GetFileName(path);
+			if (Engine.prefabs.TryGetValue(path, out var build))
 			{
-				if (!Engine.made.TryGetValue(path, out var g) || !g) Engine.made[path] = g = Engine.Build(b);
-				return g;
+				if (!Engine.builtPrefabs.TryGetValue(path, out var prefab) || !prefab) Engine.builtPrefabs[path] = prefab = Engine.Build(build);
+				return prefab;
 			}
-			if (Engine.texts.TryGetValue(path, out var t)) return new TextAsset { name = n, text = t };
-			var d = Path.Combine(Engine.ResourcesPath, Path.GetDirectoryName(path) ?? "");
-			if (Directory.Exists(d))
-				foreach (var f in Directory.GetFiles(d, n + ".*"))
-					if (Path.GetFileNameWithoutExtension(f) == n)
+			if (Engine.texts.TryGetValue(path, out var text)) return new TextAsset { name = name, text = text };
+			var dir = Path.Combine(Engine.ResourcesPath, Path.GetDirectoryName(path) ?? "");
+			if (Directory.Exists(dir))
+				foreach (var file in Directory.GetFiles(dir, name + ".*"))
+					if (Path.GetFileNameWithoutExtension(file) == name)
 					{
-						var e = Path.GetExtension(f).ToLowerInvariant();
-						if (e == ".png" || e == ".jpg") return new Texture2D(128, 128) { name = n };
-						return new TextAsset { name = n, text = File.ReadAllText(f, Encoding.UTF8) };
+						var ext = Path.GetExtension(file).ToLowerInvariant();
+						if (ext == ".png" || ext == ".jpg") return new Texture2D(128, 128) { name = name };
+						return new TextAsset { name = name, text = File.ReadAllText(file, Encoding.UTF8) };
 					}
 			return null;
 		}
@@ -83,33 +84,34 @@ namespace UnityEngine
 
 	public sealed class WWWForm
 	{
-		internal readonly List<KeyValuePair<string, string>> f = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) => f.Add(new KeyValuePair<string, string>(fieldName, value));
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
 	}
 
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient hc = new HttpClient(new HttpClientHandler { UseProxy = false });
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
 		volatile bool done;
-		string err;
-		byte[] b = new byte[0];
+		string errorText;
+		byte[] body = new byte[0];
 		public WWW(string url) : this(url, null) { }
-		public WWW(string url, WWWForm form) => Go(url, form);
-		async void Go(string url, WWWForm form)
+		public WWW(string url, WWWForm form) => Fetch(url, form);
+		async void Fetch(string url, WWWForm form)
 		{
 			try
 			{
 				// completes on the thread pool, whatever the host's synchronization context
-				var r = await (form == null ? hc.GetAsync(url) : hc.PostAsync(url, new FormUrlEncodedContent(form.f))).ConfigureAwait(false);
-				b = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+				var request = form == null ? client.GetAsync(url) : client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+				var response = await request.ConfigureAwait(false);
+				body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+				if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
-			catch (Exception e) { err = e.Message; }
+			catch (Exception exception) { errorText = exception.Message; }
 			done = true;
 		}
 		public bool isDone => done;
-		public string error => done ? err : null;
-		public byte[] bytes => done ? b : new byte[0];
+		public string error => done ? errorText : null;
+		public byte[] bytes => done ? body : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public void Dispose() { }
 	}
@@ -118,7 +120,7 @@ namespace UnityEngine
 
 	public class AsyncOperation
 	{
-		internal string s;
+		internal string sceneName;
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
@@ -129,13 +131,13 @@ namespace UnityEngine.SceneManagement
 {
 	public class SceneManager
 	{
-		public static void LoadScene(string sceneName) { Engine.Has(sceneName); Engine.next = sceneName; }
+		public static void LoadScene(string sceneName) { Engine.RequireScene(sceneName); Engine.nextScene = sceneName; }
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			Engine.Has(sceneName);
-			var o = new AsyncOperation { s = sceneName };
-			Engine.ops.Add(o);
-			return o;
+			Engine.RequireScene(sceneName);
+			var load = new AsyncOperation { sceneName = sceneName };
+			Engine.sceneLoads.Add(load);
+			return load;
 		}
 	}
 }

@@ -12,61 +12,66 @@ namespace EngineHost
 {
 	public static class Engine
 	{
-		class Inv { public MonoBehaviour m; public string n; public double t; public float r; public bool rep, x; public long q; }
-		class Cr { public MonoBehaviour m; public Stack<IEnumerator> s = new Stack<IEnumerator>(); public int k; public double t; public long f, q; public bool x; }
-		const double E = 1e-5;
+		class ScheduledInvoke { public MonoBehaviour script; public string method; public double due; public float rate; public bool repeating, done; public long order; }
+		enum Wait { NextFrame, Seconds, EndOfFrame }
+		// stack: a yielded IEnumerator runs nested on top of the one that yielded it
+		class Routine { public MonoBehaviour script; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public Wait wait; public double due; public long yieldFrame, order; public bool done; }
+		const double Epsilon = 1e-5;
+		const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<UObject> doomed = new List<UObject>();
-		static readonly List<Inv> invs = new List<Inv>();
-		static readonly List<Cr> cos = new List<Cr>();
+		static readonly List<ScheduledInvoke> invokes = new List<ScheduledInvoke>();
+		static readonly List<Routine> coroutines = new List<Routine>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
-		internal static readonly Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, GameObject> builtPrefabs = new Dictionary<string, GameObject>();
 		internal static readonly Dictionary<string, string> texts = new Dictionary<string, string>();
-		internal static readonly List<AsyncOperation> ops = new List<AsyncOperation>();
-		internal static readonly HashSet<string> gui = new HashSet<string>();
-		static readonly Dictionary<(Type, string), MethodInfo> mc = new Dictionary<(Type, string), MethodInfo>();
-		internal static string next;
+		internal static readonly List<AsyncOperation> sceneLoads = new List<AsyncOperation>();
+		internal static readonly HashSet<string> guiClicks = new HashSet<string>();
+		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
+		internal static string nextScene;
 		internal static int building;
 		internal static double time;
-		internal static float dt;
-		static long frame, seq;
+		internal static float deltaTime;
+		static long frame, lastOrder;
 
 		public static event Action OnReset;
 		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static string ActiveScene { get; private set; }
 		public static List<string> Log { get; } = new List<string>();
-		public static List<GameObject> Roots => roots.FindAll(g => g);
-		public static int Seed { set => UnityEngine.Random.r = new System.Random(value); }
+		public static List<GameObject> Roots => roots.FindAll(root => root);
+		public static int Seed { set => UnityEngine.Random.generator = new System.Random(value); }
 
 		public static void Reset()
 		{
 			// objects that an OnDisable or OnDestroy creates while everything goes are destroyed too
-			while (roots.Count > 0) foreach (var g in roots.ToArray()) Kill(g); doomed.Clear(); invs.Clear(); cos.Clear(); scenes.Clear(); prefabs.Clear(); made.Clear();
-			texts.Clear(); ops.Clear(); gui.Clear(); Log.Clear(); PlayerPrefs.d.Clear(); Movies.Played.Clear();
-			next = ActiveScene = null; time = dt = 0; frame = 0; building = 0;
-			GUIUtility.systemCopyBuffer = ""; Seed = 1; App.Def();
+			while (roots.Count > 0) foreach (var root in roots.ToArray()) DestroyNow(root);
+			doomed.Clear(); invokes.Clear(); coroutines.Clear(); scenes.Clear(); prefabs.Clear(); builtPrefabs.Clear();
+			texts.Clear(); sceneLoads.Clear(); guiClicks.Clear(); Log.Clear(); PlayerPrefs.values.Clear(); Movies.Played.Clear();
+			nextScene = ActiveScene = null; time = deltaTime = 0; frame = 0; building = 0;
+			GUIUtility.systemCopyBuffer = ""; Seed = 1; App.SetDefaults();
 			OnReset?.Invoke();
 		}
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
-		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; made.Remove(path); }
+		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; builtPrefabs.Remove(path); }
 		public static void RegisterText(string path, string text) => texts[path] = text;
-		public static void LoadScene(string name) { Has(name); Load(name); }
+		public static void LoadScene(string name) { RequireScene(name); Load(name); }
 
 		public static GameObject Find(string path)
 		{
-			int i = path.IndexOf('/');
-			var r = roots.Find(g => g && g.name == (i < 0 ? path : path.Substring(0, i)));
-			return r is null || i < 0 ? r : r.tr.Find(path.Substring(i + 1))?.go;
+			int slash = path.IndexOf('/');
+			var rootName = slash < 0 ? path : path.Substring(0, slash);
+			var root = roots.Find(candidate => candidate && candidate.name == rootName);
+			return root is null || slash < 0 ? root : root.transform.Find(path.Substring(slash + 1))?.owner;
 		}
 
 		// frames of engine time; each also lets 1 ms of real time pass so that network replies can arrive
-		public static void Run(float seconds, float dt = 0.02f) { for (double s = 0; s < seconds - E; s += dt) { Step(dt); Thread.Sleep(1); } }
+		public static void Run(float seconds, float dt = 0.02f) { for (double elapsed = 0; elapsed < seconds - Epsilon; elapsed += dt) { Step(dt); Thread.Sleep(1); } }
 		public static bool RunUntil(Func<bool> done, float maxSeconds = 60, float dt = 0.02f)
 		{
-			for (double s = 0; !done(); s += dt)
+			for (double elapsed = 0; !done(); elapsed += dt)
 			{
-				if (s >= maxSeconds - E) return false;
+				if (elapsed >= maxSeconds - Epsilon) return false;
 				Step(dt);
 				Thread.Sleep(1);
 			}
@@ -75,197 +80,214 @@ namespace EngineHost
 
 		public static void Step(float dt = 0.02f)
 		{
-			frame++; time += dt; Engine.dt = dt;
-			foreach (var m in Live()) if (m.en && !m.started) { m.started = true; if (Call(m, "Start") is IEnumerator e) Co(m, e); }
-			foreach (var m in Live()) if (m.en && m.started) Call(m, "Update");
+			frame++; time += dt; deltaTime = dt;
+			foreach (var script in LiveScripts())
+				if (script.live && !script.started) { script.started = true; if (Call(script, "Start") is IEnumerator iterator) StartCoroutine(script, iterator); }
+			foreach (var script in LiveScripts()) if (script.live && script.started) Call(script, "Update");
 			// due Invokes and waiting coroutines share one schedule: by due time, then by the order they were scheduled
-			var due = new List<(double t, long q, object o)>();
-			foreach (var v in invs) if (!v.x && v.t <= time + E) due.Add((v.t, v.q, v));
-			foreach (var c in cos) if (!c.x && c.k < 2 && c.f < frame && (c.k == 0 || c.t <= time + E)) due.Add((c.k == 0 ? 0 : c.t, c.q, c));
-			due.Sort((a, b) => a.t != b.t ? a.t.CompareTo(b.t) : a.q.CompareTo(b.q));
-			foreach (var d in due)
-				if (d.o is Inv v)
+			var ready = new List<(double due, long order, object item)>();
+			foreach (var invoke in invokes) if (!invoke.done && invoke.due <= time + Epsilon) ready.Add((invoke.due, invoke.order, invoke));
+			foreach (var routine in coroutines)
+				if (!routine.done && routine.wait != Wait.EndOfFrame && routine.yieldFrame < frame && (routine.wait == Wait.NextFrame || routine.due <= time + Epsilon))
+					ready.Add((routine.wait == Wait.NextFrame ? 0 : routine.due, routine.order, routine));
+			ready.Sort((first, second) => first.due != second.due ? first.due.CompareTo(second.due) : first.order.CompareTo(second.order));
+			foreach (var entry in ready)
+				if (entry.item is ScheduledInvoke invoke)
 				{
-					if (v.x) continue;
-					if (!v.m) { v.x = true; continue; }
-					if (v.rep) { v.t += v.r; v.q = ++seq; } else v.x = true;
-					Call(v.m, v.n);
+					if (invoke.done) continue;
+					if (!invoke.script) { invoke.done = true; continue; }
+					if (invoke.repeating) { invoke.due += invoke.rate; invoke.order = ++lastOrder; } else invoke.done = true;
+					Call(invoke.script, invoke.method);
 				}
-				else if (!((Cr)d.o).x) Run((Cr)d.o);
-			invs.RemoveAll(v => v.x);
-			foreach (var m in Live()) if (m.en) Call(m, "OnGUI");
-			gui.Clear();
-			foreach (var c in cos.ToArray()) if (!c.x && c.k == 2) Run(c);
-			cos.RemoveAll(c => c.x);
-			while (doomed.Count > 0) { var a = doomed.ToArray(); doomed.Clear(); foreach (var o in a) Kill(o); }
-			foreach (var op in ops.ToArray())
+				else if (!((Routine)entry.item).done) Resume((Routine)entry.item);
+			invokes.RemoveAll(invoke => invoke.done);
+			foreach (var script in LiveScripts()) if (script.live) Call(script, "OnGUI");
+			guiClicks.Clear();
+			foreach (var routine in coroutines.ToArray()) if (!routine.done && routine.wait == Wait.EndOfFrame) Resume(routine);
+			coroutines.RemoveAll(routine => routine.done);
+			while (doomed.Count > 0) { var batch = doomed.ToArray(); doomed.Clear(); foreach (var obj in batch) DestroyNow(obj); }
+			foreach (var load in sceneLoads.ToArray())
 			{
-				op.progress = Math.Min(0.9f, op.progress + 0.3f);
-				if (op.allowSceneActivation && op.progress >= 0.9f) { ops.Remove(op); Load(op.s); op.progress = 1; op.isDone = true; }
+				load.progress = Math.Min(0.9f, load.progress + 0.3f);
+				if (load.allowSceneActivation && load.progress >= 0.9f) { sceneLoads.Remove(load); Load(load.sceneName); load.progress = 1; load.isDone = true; }
 			}
-			if (next != null) { var s = next; next = null; Load(s); }
+			if (nextScene != null) { var scene = nextScene; nextScene = null; Load(scene); }
 		}
 
-		internal static void Has(string s) { if (!scenes.ContainsKey(s)) throw new ArgumentException("Scene '" + s + "' is not registered"); }
-		static void Load(string s)
+		internal static void RequireScene(string scene) { if (!scenes.ContainsKey(scene)) throw new ArgumentException("Scene '" + scene + "' is not registered"); }
+		static void Load(string scene)
 		{
-			Has(s);
-			foreach (var g in roots.ToArray()) if (!g.ddol) Kill(g);
-			ActiveScene = s;
-			Build(() => { scenes[s](); return null; });
+			RequireScene(scene);
+			foreach (var root in roots.ToArray()) if (!root.keptOnLoad) DestroyNow(root);
+			ActiveScene = scene;
+			Build(() => { scenes[scene](); return null; });
 		}
-		internal static GameObject Build(Func<GameObject> b)
+		internal static GameObject Build(Func<GameObject> build)
 		{
-			GameObject g;
+			GameObject built;
 			building++;
-			try { g = b(); } finally { building--; }
-			if (g is not null) { roots.Remove(g); g.asset = true; }
-			if (building == 0) foreach (var r in roots.ToArray()) Sync(r);
-			return g;
+			try { built = build(); } finally { building--; }
+			if (built is not null) { roots.Remove(built); built.asset = true; }
+			if (building == 0) foreach (var root in roots.ToArray()) SyncTree(root);
+			return built;
 		}
 
-		static List<MonoBehaviour> Live()
+		static List<MonoBehaviour> LiveScripts() => AllComponents(true).ConvertAll(component => component as MonoBehaviour).FindAll(script => script is not null && script.live);
+		internal static List<Component> AllComponents(bool activeOnly)
 		{
-			var l = new List<MonoBehaviour>();
-			void W(GameObject g) { if (!g.act) return; foreach (var c in g.comps) if (c is MonoBehaviour m && m.en) l.Add(m); foreach (var k in g.tr.kids) W(k.go); }
-			foreach (var g in roots.ToArray()) W(g);
-			return l;
-		}
-		internal static List<Component> All(bool active)
-		{
-			var l = new List<Component>();
-			void W(GameObject g) { if (active && !g.act) return; l.AddRange(g.comps); foreach (var k in g.tr.kids) W(k.go); }
-			foreach (var g in roots.ToArray()) W(g);
-			return l;
+			var list = new List<Component>();
+			void Walk(GameObject node) { if (activeOnly && !node.selfActive) return; list.AddRange(node.components); foreach (var child in node.transform.children) Walk(child.owner); }
+			foreach (var root in roots.ToArray()) Walk(root);
+			return list;
 		}
 
-		internal static object Call(object o, string n, params object[] a)
+		internal static object Call(object target, string method, params object[] args)
 		{
-			var t = o.GetType();
-			if (!mc.TryGetValue((t, n), out var mi))
+			var type = target.GetType();
+			if (!methodCache.TryGetValue((type, method), out var info))
 			{
-				var ps = Array.ConvertAll(a, x => x.GetType());
-				for (var b = t; b != null && mi == null; b = b.BaseType)
-					mi = b.GetMethod(n, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, ps, null);
-				mc[(t, n)] = mi;
+				var argTypes = Array.ConvertAll(args, arg => arg.GetType());
+				for (var declaring = type; declaring != null && info == null; declaring = declaring.BaseType)
+					info = declaring.GetMethod(method, DeclaredInstance, null, argTypes, null);
+				methodCache[(type, method)] = info;
 			}
-			try { return mi?.Invoke(o, a); }
-			catch (TargetInvocationException e) { Err(e.InnerException); return null; }
+			try { return info?.Invoke(target, args); }
+			catch (TargetInvocationException error) { ReportError(error.InnerException); return null; }
 		}
-		static void Err(Exception e) { Console.Error.WriteLine(e); Log.Add(e.GetType().Name + ": " + e.Message); }
+		static void ReportError(Exception error) { Console.Error.WriteLine(error); Log.Add(error.GetType().Name + ": " + error.Message); }
 
-		internal static void Up(MonoBehaviour m)
+		internal static void UpdateState(MonoBehaviour script)
 		{
-			if (m.dead) return;
-			var g = m.go;
-			bool a = g.activeInHierarchy;
-			if (a && !m.awoken && building == 0) { m.awoken = true; Call(m, "Awake"); a = g.activeInHierarchy && !m.dead; }
-			bool w = a && m.awoken && m.e;
-			if (w != m.en) { m.en = w; Call(m, w ? "OnEnable" : "OnDisable"); }
-			if (!a) Stop(m);
-		}
-		internal static void Sync(GameObject g)
-		{
-			foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m) Up(m);
-			foreach (var k in g.tr.kids.ToArray()) Sync(k.go);
-		}
-		static void Stop(MonoBehaviour m)
-		{
-			foreach (var c in cos) if (ReferenceEquals(c.m, m)) c.x = true;
-			foreach (var v in invs) if (ReferenceEquals(v.m, m) && m.dead) v.x = true;
-		}
-
-		internal static void Kill(UObject o)
-		{
-			if (!o || o is Transform) return;
-			if (o is Component c)
+			if (script.destroyed) return;
+			var owner = script.owner;
+			bool active = owner.activeInHierarchy;
+			if (active && !script.awoken && building == 0)
 			{
-				if (c is MonoBehaviour m) { Off(m, true); Off(m, false); }
-				c.go.comps.Remove(c); Dead(c);
+				script.awoken = true;
+				Call(script, "Awake");
+				active = owner.activeInHierarchy && !script.destroyed;
+			}
+			bool enable = active && script.awoken && script.enabledSelf;
+			if (enable != script.live) { script.live = enable; Call(script, enable ? "OnEnable" : "OnDisable"); }
+			if (!active) StopScheduled(script);
+		}
+		internal static void SyncTree(GameObject node)
+		{
+			foreach (var component in node.components.ToArray()) if (component is MonoBehaviour script) UpdateState(script);
+			foreach (var child in node.transform.children.ToArray()) SyncTree(child.owner);
+		}
+		static void StopScheduled(MonoBehaviour script)
+		{
+			foreach (var routine in coroutines) if (ReferenceEquals(routine.script, script)) routine.done = true;
+			foreach (var invoke in invokes) if (ReferenceEquals(invoke.script, script) && script.destroyed) invoke.done = true;
+		}
+
+		internal static void DestroyNow(UObject obj)
+		{
+			if (!obj || obj is Transform) return;
+			if (obj is Component component)
+			{
+				if (component is MonoBehaviour script) { ShutDown(script, true); ShutDown(script, false); }
+				component.owner.components.Remove(component); MarkDestroyed(component);
 				return;
 			}
-			if (!(o is GameObject g)) { o.dead = true; return; }
-			var l = new List<GameObject>();
-			void W(GameObject x) { l.Add(x); foreach (var k in x.tr.kids) W(k.go); }
-			W(g);
-			foreach (var x in l) foreach (var k in x.comps.ToArray()) if (k is MonoBehaviour m) Off(m, true);
-			foreach (var x in l) foreach (var k in x.comps.ToArray()) if (k is MonoBehaviour m) Off(m, false);
-			if (g.tr.p is null) roots.Remove(g); else g.tr.p.kids.Remove(g.tr);
-			foreach (var x in l) { x.dead = x.tr.dead = true; foreach (var k in x.comps) Dead(k); }
+			if (!(obj is GameObject gameObject)) { obj.destroyed = true; return; }
+			// the whole subtree: every OnDisable, then every OnDestroy
+			var tree = new List<GameObject>();
+			void Walk(GameObject node) { tree.Add(node); foreach (var child in node.transform.children) Walk(child.owner); }
+			Walk(gameObject);
+			foreach (var node in tree) foreach (var attached in node.components.ToArray()) if (attached is MonoBehaviour script) ShutDown(script, true);
+			foreach (var node in tree) foreach (var attached in node.components.ToArray()) if (attached is MonoBehaviour script) ShutDown(script, false);
+			var parent = gameObject.transform.parent;
+			if (parent is null) roots.Remove(gameObject); else parent.children.Remove(gameObject.transform);
+			foreach (var node in tree) { node.destroyed = node.transform.destroyed = true; foreach (var attached in node.components) MarkDestroyed(attached); }
 		}
-		static void Off(MonoBehaviour m, bool dis)
+		static void ShutDown(MonoBehaviour script, bool disableOnly)
 		{
-			if (dis && m.en) { m.en = false; Call(m, "OnDisable"); }
-			if (!dis && m.awoken) { m.awoken = false; Call(m, "OnDestroy"); }
+			if (disableOnly && script.live) { script.live = false; Call(script, "OnDisable"); }
+			if (!disableOnly && script.awoken) { script.awoken = false; Call(script, "OnDestroy"); }
 		}
-		static void Dead(Component c) { c.dead = true; if (c is MonoBehaviour m) Stop(m); }
+		static void MarkDestroyed(Component component) { component.destroyed = true; if (component is MonoBehaviour script) StopScheduled(script); }
 
-		internal static GameObject Clone(GameObject s, Transform parent, out Dictionary<UObject, UObject> map)
+		// copies the components' own fields; references into the copied tree point at the copies
+		internal static GameObject Clone(GameObject source, Transform parent, out Dictionary<UObject, UObject> map)
 		{
-			var m = map = new Dictionary<UObject, UObject>();
-			GameObject C(GameObject x)
+			var copies = map = new Dictionary<UObject, UObject>();
+			GameObject CopyTree(GameObject original)
 			{
-				var g = new GameObject(x.name, false) { act = x.act };
-				m[x] = g; m[x.tr] = g.tr;
-				g.tr.localPosition = x.tr.localPosition; g.tr.localScale = x.tr.localScale;
-				foreach (var c in x.comps) { var n = (Component)Activator.CreateInstance(c.GetType(), true); n.go = g; g.comps.Add(n); m[c] = n; }
-				foreach (var k in x.tr.kids) { var kc = C(k.go); kc.tr.p = g.tr; g.tr.kids.Add(kc.tr); }
-				return g;
+				var duplicate = new GameObject(original.name, false) { selfActive = original.selfActive };
+				Transform from = original.transform, to = duplicate.transform;
+				copies[original] = duplicate; copies[from] = to;
+				to.localPosition = from.localPosition; to.localScale = from.localScale;
+				foreach (var component in original.components)
+				{
+					var copy = (Component)Activator.CreateInstance(component.GetType(), true);
+					copy.owner = duplicate; duplicate.components.Add(copy); copies[component] = copy;
+				}
+				foreach (var child in from.children) { var childCopy = CopyTree(child.owner).transform; childCopy.parentTransform = to; to.children.Add(childCopy); }
+				return duplicate;
 			}
-			var r = C(s);
-			object V(object v) => v is UObject o && m.TryGetValue(o, out var n) ? n : v;
-			foreach (var kv in m)
+			var clone = CopyTree(source);
+			object Remap(object value) => value is UObject obj && copies.TryGetValue(obj, out var copy) ? copy : value;
+			foreach (var pair in copies)
 			{
-				if (!(kv.Key is Component a) || a is Transform) continue;
-				var d = kv.Value;
-				if (a is Behaviour b) ((Behaviour)d).e = b.e;
-				for (var t = a.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!(pair.Key is Component original) || original is Transform) continue;
+				var copy = pair.Value;
+				if (original is Behaviour behaviour) ((Behaviour)copy).enabledSelf = behaviour.enabledSelf;
+				for (var type = original.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+					foreach (var field in type.GetFields(DeclaredInstance))
 					{
-						Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-						var v = f.GetValue(a);
-						if (Ok(ft)) f.SetValue(d, V(v));
-						else if (et != null && Ok(et))
+						Type fieldType = field.FieldType, elementType = fieldType.IsArray ? fieldType.GetElementType()
+							: fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>) ? fieldType.GetGenericArguments()[0] : null;
+						var value = field.GetValue(original);
+						if (IsCopied(fieldType)) field.SetValue(copy, Remap(value));
+						else if (elementType != null && IsCopied(elementType))
 						{
-							if (v is Array av) { var n = Array.CreateInstance(et, av.Length); for (int i = 0; i < av.Length; i++) n.SetValue(V(av.GetValue(i)), i); f.SetValue(d, n); }
-							else if (v is IList lv) { var n = (IList)Activator.CreateInstance(ft); foreach (var x in lv) n.Add(V(x)); f.SetValue(d, n); }
-							else f.SetValue(d, null);
+							if (value is Array array)
+							{
+								var items = Array.CreateInstance(elementType, array.Length);
+								for (int i = 0; i < array.Length; i++) items.SetValue(Remap(array.GetValue(i)), i);
+								field.SetValue(copy, items);
+							}
+							else if (value is IList list) { var items = (IList)Activator.CreateInstance(fieldType); foreach (var item in list) items.Add(Remap(item)); field.SetValue(copy, items); }
+							else field.SetValue(copy, null);
 						}
 					}
 			}
-			if (parent is null) roots.Add(r); else { r.tr.p = parent; parent.kids.Add(r.tr); }
-			if (building == 0) Sync(r);
-			return r;
+			if (parent is null) roots.Add(clone); else { clone.transform.parentTransform = parent; parent.children.Add(clone.transform); }
+			if (building == 0) SyncTree(clone);
+			return clone;
 		}
-		static bool Ok(Type t) => t.IsValueType || t == typeof(string) || typeof(UObject).IsAssignableFrom(t);
+		static bool IsCopied(Type type) => type.IsValueType || type == typeof(string) || typeof(UObject).IsAssignableFrom(type);
 
-		internal static void AddInvoke(MonoBehaviour m, string n, float t, float r, bool rep) => invs.Add(new Inv { m = m, n = n, t = time + t, r = r, rep = rep, q = ++seq });
-		internal static void Cancel(MonoBehaviour m, string n)
+		internal static void AddInvoke(MonoBehaviour script, string method, float delay, float rate, bool repeating) =>
+			invokes.Add(new ScheduledInvoke { script = script, method = method, due = time + delay, rate = rate, repeating = repeating, order = ++lastOrder });
+		internal static void CancelInvokes(MonoBehaviour script, string method)
 		{
-			foreach (var v in invs) if (ReferenceEquals(v.m, m) && (n == null || v.n == n)) v.x = true;
-			invs.RemoveAll(v => v.x);
+			foreach (var invoke in invokes) if (ReferenceEquals(invoke.script, script) && (method == null || invoke.method == method)) invoke.done = true;
+			invokes.RemoveAll(invoke => invoke.done);
 		}
-		internal static void Co(MonoBehaviour m, IEnumerator e)
+		internal static void StartCoroutine(MonoBehaviour script, IEnumerator iterator)
 		{
-			var c = new Cr { m = m };
-			c.s.Push(e);
-			cos.Add(c);
-			Run(c);
+			var routine = new Routine { script = script };
+			routine.stack.Push(iterator);
+			coroutines.Add(routine);
+			Resume(routine);
 		}
-		static void Run(Cr c)
+		static void Resume(Routine routine)
 		{
-			while (!c.x)
+			while (!routine.done)
 			{
-				if (!c.m) { c.x = true; return; }
-				var e = c.s.Peek();
+				if (!routine.script) { routine.done = true; return; }
+				var iterator = routine.stack.Peek();
 				bool more;
-				try { more = e.MoveNext(); } catch (Exception ex) { Err(ex); c.x = true; return; }
-				if (!more) { c.s.Pop(); c.x = c.s.Count == 0; continue; }
-				var y = e.Current;
-				if (y is IEnumerator n) { c.s.Push(n); continue; }
-				c.f = frame; c.q = ++seq;
-				c.k = y is WaitForEndOfFrame ? 2 : y is WaitForSeconds w ? 1 : 0;
-				if (y is WaitForSeconds ws) c.t = time + ws.s;
+				try { more = iterator.MoveNext(); } catch (Exception error) { ReportError(error); routine.done = true; return; }
+				if (!more) { routine.stack.Pop(); routine.done = routine.stack.Count == 0; continue; }
+				var yielded = iterator.Current;
+				if (yielded is IEnumerator nested) { routine.stack.Push(nested); continue; }
+				routine.yieldFrame = frame; routine.order = ++lastOrder;
+				routine.wait = yielded is WaitForEndOfFrame ? Wait.EndOfFrame : yielded is WaitForSeconds ? Wait.Seconds : Wait.NextFrame;
+				if (yielded is WaitForSeconds wait) routine.due = time + wait.seconds;
 				return;
 			}
 		}
@@ -278,8 +300,8 @@ namespace EngineHost
 		public static RuntimePlatform platform { get; set; }
 		public static string persistentDataPath { get; set; }
 		public static NetworkReachability internetReachability { get; set; }
-		static App() => Def();
-		internal static void Def()
+		static App() => SetDefaults();
+		internal static void SetDefaults()
 		{
 			bundleIdentifier = "com.example.game"; version = "1.100.0"; platform = RuntimePlatform.Android;
 			persistentDataPath = Directory.CreateTempSubdirectory("game").FullName;

@@ -8,59 +8,65 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		internal bool dead;
-		string n;
-		public virtual string name { get => n; set => n = value; }
-		public static implicit operator bool(Object o) => o is not null && !o.dead;
+		internal bool destroyed;
+		string objectName;
+		public virtual string name { get => objectName; set => objectName = value; }
+		public static implicit operator bool(Object o) => o is not null && !o.destroyed;
+		// destroyed objects equal null, as in Unity
 		public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static Object Instantiate(Object o)
 		{
-			if (o is GameObject g) return Engine.Clone(g, null, out _);
-			if (o is Component c) { Engine.Clone(c.go, null, out var m); return m[c]; }
+			if (o is GameObject gameObject) return Engine.Clone(gameObject, null, out _);
+			if (o is Component component) { Engine.Clone(component.owner, null, out var copies); return copies[component]; }
 			return (Object)o.MemberwiseClone();
 		}
 		public static T Instantiate<T>(T o) where T : Object => (T)Instantiate((Object)o);
 		public static void Destroy(Object o) { if (o) Engine.doomed.Add(o); }
-		public static void DestroyImmediate(Object o) => Engine.Kill(o);
+		public static void DestroyImmediate(Object o) => Engine.DestroyNow(o);
 		public static void DontDestroyOnLoad(Object o)
 		{
-			var g = o as GameObject ?? (o as Component)?.go;
-			if (g is null) return;
-			while (g.tr.p is not null) g = g.tr.p.go;
-			g.ddol = true;
+			var root = o as GameObject ?? (o as Component)?.owner;
+			if (root is null) return;
+			while (root.transform.parent is not null) root = root.transform.parent.owner;
+			root.keptOnLoad = true;
 		}
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (var c in Engine.All(true)) if (c is T t && c) return t;
+			foreach (var component in Engine.AllComponents(true)) if (component is T found && component) return found;
 			return null;
 		}
 	}
 
 	public class Component : Object
 	{
-		internal GameObject go;
-		public GameObject gameObject => go;
-		public Transform transform => go.tr;
-		public override string name { get => go.name; set => go.name = value; }
-		public T GetComponent<T>() => go.GetComponent<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+		internal GameObject owner;
+		public GameObject gameObject => owner;
+		public Transform transform => owner.transform;
+		public override string name { get => owner.name; set => owner.name = value; }
+		public T GetComponent<T>() => owner.GetComponent<T>();
+		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 	}
 
 	public class Behaviour : Component
 	{
-		internal bool e = true;
-		public bool enabled { get => e; set { if (e == value) return; e = value; if (this is MonoBehaviour m) Engine.Up(m); } }
+		internal bool enabledSelf = true;
+		public bool enabled
+		{
+			get => enabledSelf;
+			set { if (enabledSelf == value) return; enabledSelf = value; if (this is MonoBehaviour script) Engine.UpdateState(script); }
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started, en;
+		// live: between OnEnable and OnDisable
+		internal bool awoken, started, live;
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0, false);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate, true);
-		public void CancelInvoke() => Engine.Cancel(this, null);
-		public void CancelInvoke(string methodName) => Engine.Cancel(this, methodName);
-		public void StartCoroutine(IEnumerator routine) => Engine.Co(this, routine);
+		public void CancelInvoke() => Engine.CancelInvokes(this, null);
+		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
+		public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -69,99 +75,100 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		internal bool act = true, ddol, asset;
-		internal readonly List<Component> comps = new List<Component>();
-		internal readonly Transform tr;
+		// asset: a built prefab, never active itself
+		internal bool selfActive = true, keptOnLoad, asset;
+		internal readonly List<Component> components = new List<Component>();
+		internal readonly Transform ownTransform;
 		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string n, bool root)
+		internal GameObject(string objectName, bool root)
 		{
-			name = n;
-			tr = new Transform { go = this };
+			name = objectName;
+			ownTransform = new Transform { owner = this };
 			if (root) Engine.roots.Add(this);
 		}
 		public GameObject gameObject => this;
-		public Transform transform => tr;
-		public bool activeSelf => act;
-		public bool activeInHierarchy => !dead && act && (tr.p is null ? !asset : tr.p.go.activeInHierarchy);
+		public Transform transform => ownTransform;
+		public bool activeSelf => selfActive;
+		public bool activeInHierarchy => !destroyed && selfActive && (transform.parent is null ? !asset : transform.parent.owner.activeInHierarchy);
 		public void SetActive(bool value)
 		{
-			if (act == value) return;
-			bool w = activeInHierarchy;
-			act = value;
-			if (w != activeInHierarchy) Engine.Sync(this);
+			if (selfActive == value) return;
+			bool wasActive = activeInHierarchy;
+			selfActive = value;
+			if (wasActive != activeInHierarchy) Engine.SyncTree(this);
 		}
-		public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
-		internal Component Add(Type t)
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		internal Component AddComponent(Type type)
 		{
-			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				if (!comps.Exists(c => r.t.IsInstanceOfType(c))) Add(r.t);
-			var n = (Component)Activator.CreateInstance(t, true);
-			n.go = this;
-			comps.Add(n);
-			if (n is MonoBehaviour m) Engine.Up(m);
-			return n;
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (!components.Exists(existing => required.requiredType.IsInstanceOfType(existing))) AddComponent(required.requiredType);
+			var component = (Component)Activator.CreateInstance(type, true);
+			component.owner = this;
+			components.Add(component);
+			if (component is MonoBehaviour script) Engine.UpdateState(script);
+			return component;
 		}
 		public T GetComponent<T>()
 		{
-			if (tr is T t) return t;
-			foreach (var c in comps) if (c is T x) return x;
+			if (ownTransform is T own) return own;
+			foreach (var component in components) if (component is T found) return found;
 			return default;
 		}
 		public T GetComponentInChildren<T>()
 		{
-			var r = GetComponent<T>();
-			if (r != null) return r;
-			foreach (var k in tr.kids)
-				if (k.go.act && (r = k.go.GetComponentInChildren<T>()) != null) return r;
+			var found = GetComponent<T>();
+			if (found != null) return found;
+			foreach (var child in transform.children)
+				if (child.owner.selfActive && (found = child.owner.GetComponentInChildren<T>()) != null) return found;
 			return default;
 		}
 		public static GameObject Find(string name)
 		{
-			var p = name.Split('/');
-			foreach (var r in Engine.roots.ToArray()) { var f = F(r, p); if (f is not null) return f; }
+			var parts = name.Split('/');
+			foreach (var root in Engine.roots.ToArray()) { var found = FindInTree(root, parts); if (found is not null) return found; }
 			return null;
 		}
-		static GameObject F(GameObject g, string[] p)
+		static GameObject FindInTree(GameObject candidate, string[] parts)
 		{
-			if (!g.activeInHierarchy) return null;
-			if (g.name == p[0])
+			if (!candidate.activeInHierarchy) return null;
+			if (candidate.name == parts[0])
 			{
-				var x = g.tr;
-				for (int i = 1; i < p.Length && x is not null; i++) x = x.kids.Find(k => k.name == p[i] && k.go.act);
-				if (x is not null) return x.go;
+				var node = candidate.transform;
+				for (int i = 1; i < parts.Length && node is not null; i++) node = node.children.Find(child => child.name == parts[i] && child.owner.selfActive);
+				if (node is not null) return node.owner;
 			}
-			foreach (var k in g.tr.kids) { var f = F(k.go, p); if (f is not null) return f; }
+			foreach (var child in candidate.transform.children) { var found = FindInTree(child.owner, parts); if (found is not null) return found; }
 			return null;
 		}
 	}
 
 	public class Transform : Component
 	{
-		internal Transform p;
-		internal readonly List<Transform> kids = new List<Transform>();
+		internal Transform parentTransform;
+		internal readonly List<Transform> children = new List<Transform>();
 		internal Transform() { }
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public int childCount => kids.Count;
-		public Transform GetChild(int index) => kids[index];
+		public int childCount => children.Count;
+		public Transform GetChild(int index) => children[index];
 		public Transform parent
 		{
-			get => p;
+			get => parentTransform;
 			set
 			{
-				if (ReferenceEquals(value, p)) return;
-				bool w = go.activeInHierarchy;
-				if (p is null) Engine.roots.Remove(go); else p.kids.Remove(this);
-				p = value;
-				if (p is null) Engine.roots.Add(go); else p.kids.Add(this);
-				if (w != go.activeInHierarchy) Engine.Sync(go);
+				if (ReferenceEquals(value, parentTransform)) return;
+				bool wasActive = owner.activeInHierarchy;
+				if (parentTransform is null) Engine.roots.Remove(owner); else parentTransform.children.Remove(this);
+				parentTransform = value;
+				if (parentTransform is null) Engine.roots.Add(owner); else parentTransform.children.Add(this);
+				if (wasActive != owner.activeInHierarchy) Engine.SyncTree(owner);
 			}
 		}
 		public Transform Find(string name)
 		{
-			var x = this;
-			foreach (var s in name.Split('/')) if ((x = x.kids.Find(k => k.name == s)) is null) return null;
-			return x;
+			var node = this;
+			foreach (var part in name.Split('/')) if ((node = node.children.Find(child => child.name == part)) is null) return null;
+			return node;
 		}
 		public Transform FindChild(string name) => Find(name);
 	}
@@ -169,9 +176,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type t;
-		public RequireComponent(Type requiredComponent) => t = requiredComponent;
+		internal Type requiredType;
+		public RequireComponent(Type requiredComponent) => requiredType = requiredComponent;
 	}
-	public sealed class WaitForSeconds { internal float s; public WaitForSeconds(float seconds) => s = seconds; }
+	public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
 	public sealed class WaitForEndOfFrame { }
 }

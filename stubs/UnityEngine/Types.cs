@@ -44,13 +44,13 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time => (float)Engine.time;
-		public static float deltaTime => Engine.dt;
+		public static float deltaTime => Engine.deltaTime;
 	}
 
 	public static class Random
 	{
-		internal static System.Random r = new System.Random(1);
-		public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
+		internal static System.Random generator = new System.Random(1);
+		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
 	}
 
 	public struct Mathf
@@ -63,21 +63,21 @@ namespace UnityEngine
 	{
 		public static void Log(object message)
 		{
-			var s = message == null ? "Null" : message.ToString();
-			Console.WriteLine(s);
-			Engine.Log.Add(s);
+			var text = message == null ? "Null" : message.ToString();
+			Console.WriteLine(text);
+			Engine.Log.Add(text);
 		}
 	}
 
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, object> d = new Dictionary<string, object>();
-		public static bool HasKey(string key) => d.ContainsKey(key);
-		public static string GetString(string key, string defaultValue = "") => d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-		public static void SetString(string key, string value) => d[key] = value;
-		public static int GetInt(string key, int defaultValue = 0) => d.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static void SetInt(string key, int value) => d[key] = value;
-		public static void DeleteAll() => d.Clear();
+		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public static bool HasKey(string key) => values.ContainsKey(key);
+		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var stored) && stored is string text ? text : defaultValue;
+		public static void SetString(string key, string value) => values[key] = value;
+		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var stored) && stored is int number ? number : defaultValue;
+		public static void SetInt(string key, int value) => values[key] = value;
+		public static void DeleteAll() => values.Clear();
 		public static void Save() { }
 	}
 
@@ -108,5 +108,5 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUI { public static bool Button(Rect position, string text) => Engine.gui.Remove(text); }
+	public class GUI { public static bool Button(Rect position, string text) => Engine.guiClicks.Remove(text); }
 }
