@@ -249,7 +249,6 @@ public static partial class Scenes
 		Label(panel.popupList, "qualityType/Grid/selectListBtn101/txt").text = "Earth";
 		panel.countTxt = Label(go, "countTxt");
 		panel.heroWakePanel = NamePanel<HeroWakePanel>(go, "HeroWakePanel");
-		panel.heroWakePanel.okBtn = Child(panel.heroWakePanel.gameObject, "okBtn");
 		panel.heroUpgradePanel = NamePanel<HeroUpgradePanel>(go, "HeroUpgradePanel");
 		panel.expPanel = NamePanel<ExpUsePanel>(go, "ExpUsePanel");
 		return panel;

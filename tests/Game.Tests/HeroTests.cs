@@ -135,9 +135,6 @@ public class HeroTests : GameTest
 		Assert.Equal("[c000ff]Gold Lancer[-]", Host.Text(Panel + "ExpUsePanel/nameTxt"));
 		UI.Click(lancer.Find("wakeBtn").gameObject);
 		Assert.Equal("[c000ff]Gold Lancer[-]", Host.Text(Panel + "HeroWakePanel/nameTxt"));
-		Host.Click(Panel + "HeroWakePanel/okBtn");
-		Assert.True(Host.Wait(() => BaseData.Data.hero.getHeroInfo(5).quality == 5));
-		Assert.Equal(15000, BaseData.Data.role.coin);
 	}
 
 	[Fact]

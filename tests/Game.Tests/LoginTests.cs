@@ -123,7 +123,15 @@ public class LoginTests : GameTest
 
 		Host.Click(Select + "goBg/goBtn");
 		Assert.False(Host.Find(Select + "goBg/goBtn").GetComponent<UIButton>().isEnabled);
-		Assert.True(Host.Wait(() => Engine.ActiveScene == "PreLoading"));
+		System.Collections.Generic.List<int> synced = new System.Collections.Generic.List<int>();
+		Assert.True(Host.Wait(() => {
+			if (Engine.ActiveScene == "Login" && Host.Text("UI Root/loading/tipTxt").EndsWith("%")) {
+				synced.Add(int.Parse(Host.Text("UI Root/loading/tipTxt").TrimEnd('%')));
+			}
+			return Engine.ActiveScene == "PreLoading";
+		}));
+		Assert.True(synced.Distinct().Count() > 10);
+		Assert.Equal(synced.OrderBy(percent => percent), synced);
 		RoleData role = BaseData.Data.role;
 		Assert.Equal(name, role.role_name);
 		Assert.Equal(5, role.level);
