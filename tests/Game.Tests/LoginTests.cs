@@ -228,7 +228,8 @@ public class LoginTests : GameTest
 		Assert.StartsWith("Version 1.100  " + DateTime.Now.Year, Host.Text(Notice + "noticeItem/titleTxt"));
 		UI.Click(tabs.GetChild(1).gameObject);
 		Assert.NotEqual(first, Host.Text(Notice + "noticeItem/showTxt"));
-		Assert.Equal(tabs.GetChild(1).Find("Animation/txt").GetComponent<UILabel>().text.Length > 0, true);
+		Assert.Equal("Maintenance", tabs.GetChild(1).Find("Animation/txt").GetComponent<UILabel>().text);
+		Assert.Equal("huod", tabs.GetChild(1).Find("descSp").GetComponent<UISprite>().spriteName);
 		Host.Click(Notice + "closeBtn");
 		Engine.Step();
 		Assert.Null(Host.Find("UI Root/panels/NoticePanel"));
