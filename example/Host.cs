@@ -86,23 +86,28 @@ public static class Host
 		return go != null && go.activeInHierarchy;
 	}
 
-	/// <summary>
-	/// The debug login (GameDebug on) of an account that has a role, up to the Index scene: type the name and the
-	/// channel, log in, pick the server shown, go.
-	/// </summary>
-	public static bool LoginToIndex(string name, string channel = "test")
+	/// <summary>The debug login (GameDebug on): once its fields show, type the name and the channel and log in.</summary>
+	public static bool DebugLogin(string name, string channel = "test")
 	{
 		if (!Wait(() => Active("UI Root/bg/debugObj"))) {
 			return false;
 		}
 		Type("UI Root/bg/debugObj/username", name);
 		Type("UI Root/bg/debugObj/passwordTxt/password", channel);
-		Click("UI Root/bg/debugObj/debugBtn");
-		if (!Wait(() => Active("UI Root/ServerSelectPanel") && Find("UI Root/ServerSelectPanel/goBg/goBtn").GetComponent<UIButton>().isEnabled)) {
-			return false;
-		}
-		Click("UI Root/ServerSelectPanel/goBg/goBtn");
-		return Wait(() => Engine.ActiveScene == "Index" && Find("UI Root/GameMain") != null);
+		return Click("UI Root/bg/debugObj/debugBtn");
+	}
+
+	/// <summary>Waits for the select panel with a server that can be entered: the socket connected, go enabled.</summary>
+	public static bool ServerShown()
+	{
+		return Wait(() => Active("UI Root/ServerSelectPanel") && Find("UI Root/ServerSelectPanel/goBg/goBtn").GetComponent<UIButton>().isEnabled);
+	}
+
+	/// <summary>The debug login of an account that has a role, up to the Index scene: log in, pick the server shown, go.</summary>
+	public static bool LoginToIndex(string name, string channel = "test")
+	{
+		return DebugLogin(name, channel) && ServerShown() && Click("UI Root/ServerSelectPanel/goBg/goBtn")
+			&& Wait(() => Engine.ActiveScene == "Index" && Find("UI Root/GameMain") != null);
 	}
 
 	/// <summary>Opens a panel of the Index scene (as the main screen's buttons do) and lets its replies arrive.</summary>

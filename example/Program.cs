@@ -16,14 +16,11 @@ public static class Program
 			Host.Start();
 			Engine.Run(0.1f);
 			Say("notice", "UI Root/BanquanPanel/tip1");
-			if (!Host.Wait(() => Host.Active("UI Root/bg/debugObj"))) {
+			Console.WriteLine("> debug login as " + name + " on channel test");
+			if (!Host.DebugLogin(name)) {
 				return Fail("the debug login never showed");
 			}
-			Console.WriteLine("> debug login as " + name + " on channel test");
-			Host.Type("UI Root/bg/debugObj/username", name);
-			Host.Type("UI Root/bg/debugObj/passwordTxt/password", "test");
-			Host.Click("UI Root/bg/debugObj/debugBtn");
-			if (!Host.Wait(() => Host.Active("UI Root/ServerSelectPanel") && Host.Find("UI Root/ServerSelectPanel/goBg/goBtn").GetComponent<UIButton>().isEnabled)) {
+			if (!Host.ServerShown()) {
 				return Fail("no server to enter");
 			}
 			Say("status", "UI Root/bg/showInfo");

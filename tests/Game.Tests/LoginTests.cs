@@ -9,17 +9,9 @@ public class LoginTests : GameTest
 {
 	const string Select = "UI Root/ServerSelectPanel/";
 
-	bool ServerShown()
+	static void DebugLogin(string name, string channel)
 	{
-		return Host.Wait(() => Host.Active("UI Root/ServerSelectPanel") && Host.Find(Select + "goBg/goBtn").GetComponent<UIButton>().isEnabled);
-	}
-
-	void DebugLogin(string name, string channel)
-	{
-		Assert.True(Host.Wait(() => Host.Active("UI Root/bg/debugObj")));
-		Host.Type("UI Root/bg/debugObj/username", name);
-		Host.Type("UI Root/bg/debugObj/passwordTxt/password", channel);
-		Host.Click("UI Root/bg/debugObj/debugBtn");
+		Assert.True(Host.DebugLogin(name, channel));
 	}
 
 	[Fact]
@@ -50,7 +42,7 @@ public class LoginTests : GameTest
 		server.Get(name).zones["2"] = 2000;
 		Start();
 		DebugLogin(name, "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Assert.Equal(2, BaseData.Data.serverSelfList.Count);
 		Assert.Equal("S2", Host.Text(Select + "areaNumTxt"));
 		Assert.Equal("hotmark", Host.Find(Select + "stateSp").GetComponent<UISprite>().spriteName);
@@ -68,7 +60,7 @@ public class LoginTests : GameTest
 
 		Host.Click("UI Root/bg/debugObj/debugBtn");
 		DebugLogin("carol", "qq");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Assert.Equal("carol", PlayerPrefs.GetString("UserInfo.txt?tag=username"));
 		Assert.Equal("qq", PlayerPrefs.GetString("UserInfo.txt?tag=userpsw"));
 		Assert.Equal("qq", ((ServerInfo)BaseData.Data.serverAllList[0]).pf);
@@ -83,7 +75,7 @@ public class LoginTests : GameTest
 		server.Get(name).zones["3"] = 1000;
 		Start();
 		DebugLogin(name, "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Host.Click(Select + "selectBtn");
 		const string List = "UI Root/ServerListPanel/";
 		Assert.True(Host.Active("UI Root/ServerListPanel"));
@@ -115,7 +107,7 @@ public class LoginTests : GameTest
 		server.CreateRole(name);
 		Start();
 		DebugLogin(name, "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Engine.Run(0.5f);
 		Assert.Equal("version：1.100.0.7.3", Host.Text("UI Root/bg/versionTxt"));
 		Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("UserInfo.txt?tag=serverid"));
@@ -152,7 +144,7 @@ public class LoginTests : GameTest
 		Start();
 		PlayerPrefs.SetInt("UserInfo.txt?tag=serverid", DateTime.Now.Day);
 		DebugLogin(NewName(), "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Engine.Run(0.5f);
 		Assert.Null(Host.Find("UI Root/panels/NoticePanel"));
 	}
@@ -166,7 +158,7 @@ public class LoginTests : GameTest
 		try {
 			Start();
 			DebugLogin(name, "test");
-			Assert.True(ServerShown());
+			Assert.True(Host.ServerShown());
 			Host.Click(Select + "goBg/goBtn");
 			Assert.True(Host.Wait(() => Host.Find("Dialog") != null));
 		} finally {
@@ -186,7 +178,7 @@ public class LoginTests : GameTest
 		string name = NewName();
 		Start();
 		DebugLogin(name, "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Host.Click(Select + "goBg/goBtn");
 		Assert.True(Host.Wait(() => Host.Active("UI Root/movie")));
 		Assert.True(Host.Active("UI Root/skipBtn"));
@@ -213,7 +205,7 @@ public class LoginTests : GameTest
 	{
 		Start();
 		DebugLogin(NewName(), "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Engine.Run(0.5f);
 		Host.Click("UI Root/panels/NoticePanel/closeBtn");
 		Engine.Step();
@@ -247,7 +239,7 @@ public class LoginTests : GameTest
 		server.CreateRole(name);
 		Start();
 		DebugLogin(name, "test");
-		Assert.True(ServerShown());
+		Assert.True(Host.ServerShown());
 		Host.Click(Select + "goBg/goBtn");
 		Assert.True(Host.Wait(() => Engine.ActiveScene == "PreLoading"));
 		Engine.Step();
