@@ -248,9 +248,12 @@ public static partial class Scenes
 		Label(panel.popupList, "qualityType/Grid/selectListBtn100/txt").text = "All";
 		Label(panel.popupList, "qualityType/Grid/selectListBtn101/txt").text = "Earth";
 		panel.countTxt = Label(go, "countTxt");
-		panel.heroWakePanel = NamePanel<HeroWakePanel>(go, "HeroWakePanel");
-		panel.heroUpgradePanel = NamePanel<HeroUpgradePanel>(go, "HeroUpgradePanel");
-		panel.expPanel = NamePanel<ExpUsePanel>(go, "ExpUsePanel");
+		panel.heroWakePanel = Add<HeroWakePanel>(go, "HeroWakePanel");
+		panel.heroWakePanel.nameTxt = NameTxt(panel.heroWakePanel);
+		panel.heroUpgradePanel = Add<HeroUpgradePanel>(go, "HeroUpgradePanel");
+		panel.heroUpgradePanel.nameTxt = NameTxt(panel.heroUpgradePanel);
+		panel.expPanel = Add<ExpUsePanel>(go, "ExpUsePanel");
+		panel.expPanel.nameTxt = NameTxt(panel.expPanel);
 		return panel;
 	}
 
@@ -264,7 +267,8 @@ public static partial class Scenes
 		panel.item = ItemBox(go, "item");
 		panel.okBtn = Button(go, "okBtn");
 		Labels(go, "okBtn/Label", "hbg/bgDown/txt");
-		panel.success = NamePanel<HeroWakeSuccessPanel>(go, "HeroWakeSuccessPanel");
+		panel.success = Add<HeroWakeSuccessPanel>(go, "HeroWakeSuccessPanel");
+		panel.success.nameTxt = NameTxt(panel.success);
 		panel.descTxt = Label(go, "descTxt");
 		panel.costTxt = Label(go, "costTxt");
 		for (int i = 1; i <= 15; i++) {

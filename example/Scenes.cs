@@ -74,11 +74,11 @@ public static partial class Scenes
 		return box;
 	}
 
-	static T NamePanel<T>(GameObject parent, string path) where T : BaseMonoBehaviour
+	/// <summary>The nameTxt label of a hidden hero panel.</summary>
+	static UILabel NameTxt(Component panel)
 	{
-		T panel = Add<T>(parent, path, false);
-		typeof(T).GetField("nameTxt").SetValue(panel, Label(panel.gameObject, "nameTxt"));
-		return panel;
+		panel.gameObject.SetActive(false);
+		return Label(panel.gameObject, "nameTxt");
 	}
 
 	static HeroUpItem HeroUpItem(GameObject parent, string path, bool active = true)
@@ -111,7 +111,8 @@ public static partial class Scenes
 
 	static HeroFireOutPanel FireOutPanel(GameObject parent)
 	{
-		HeroFireOutPanel panel = NamePanel<HeroFireOutPanel>(parent, "HeroFireOutPanel");
+		HeroFireOutPanel panel = Add<HeroFireOutPanel>(parent, "HeroFireOutPanel");
+		panel.nameTxt = NameTxt(panel);
 		panel.okBtn = Child(panel.gameObject, "okBtn");
 		panel.cancelBtn = Child(panel.gameObject, "cancelBtn");
 		return panel;
