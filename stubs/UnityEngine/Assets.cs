@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using EngineHost;
 using LitJson;
 
@@ -92,6 +93,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
 		volatile bool done;
+		long landedFrame;
 		string errorText;
 		byte[] body = new byte[0];
 		public WWW(string url) : this(url, null) { }
@@ -107,11 +109,13 @@ namespace UnityEngine
 				if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
 			catch (Exception exception) { errorText = exception.Message; }
+			landedFrame = Volatile.Read(ref Engine.frame);
 			done = true;
 		}
-		public bool isDone => done;
-		public string error => done ? errorText : null;
-		public byte[] bytes => done ? body : new byte[0];
+		// a reply is seen no earlier than the frame after the one in which it landed
+		public bool isDone => done && Engine.frame > landedFrame;
+		public string error => isDone ? errorText : null;
+		public byte[] bytes => isDone ? body : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public void Dispose() { }
 	}

@@ -33,7 +33,8 @@ namespace EngineHost
 		internal static int building;
 		internal static double time;
 		internal static float deltaTime;
-		static long frame, lastOrder;
+		internal static long frame;
+		static long lastOrder;
 
 		public static event Action OnReset;
 		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
