@@ -53,7 +53,7 @@ public static partial class Scenes
 		item.newIcon = Sprite(row, "newIcon");
 		item.box = Sprite(row, "box");
 		item.icon = Sprite(row, "icon");
-		item.limitSign = Child(row, "limitSign");
+		item.limitSign = Child(row, "limitSign", false);
 		item.zuan1 = Child(row, "zuan1");
 		item.rmb = Child(row, "rmb");
 		item.useBtn = Button(row, "useBtn").gameObject;

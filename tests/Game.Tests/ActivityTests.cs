@@ -36,6 +36,7 @@ public class ActivityTests : GameTest
 		Host.Click("UI Root/MallPanel/btn2");
 		Assert.Equal(new[] { "Exp potion pack", "Hero card: Red Knight", "Coin bag" }, Texts(Rows, "nameTxt"));
 		Assert.Equal("Left: 5", Texts(Rows, "limitSign/limitTxt")[1]);
+		Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => Host.Find(Rows).transform.GetChild(i).Find("limitSign").gameObject.activeSelf));
 		UI.Click(Host.Find(Rows).transform.GetChild(1).Find("useBtn").gameObject);
 		const string Detail = "UI Root/MallPanel/MallDetailPanel/";
 		Assert.Equal("Left to buy: 5", Host.Text(Detail + "limitTxt"));
