@@ -18,7 +18,11 @@ public class FormationDragItem : BaseMonoBehaviour
 		}
 		JsonData data = new JsonData();
 		data["pid"] = hero.info.pid;
-		data["pos"] = transform.parent.GetComponent<HeroUpItem>().pos;
-		Socket.Send(CMD.RoleTeam_sethero, data);
+		HeroUpItem slot = transform.parent.GetComponent<HeroUpItem>();
+		data["pos"] = slot.pos;
+		// 回复后格子显示放上去的英雄，画法同所在面板(布阵界面带等级)
+		Socket.Send(CMD.RoleTeam_sethero, data, delegate {
+			slot.show((HeroInfo)Data.hero.fightList[slot.pos], formation != null);
+		});
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -20,10 +21,11 @@ public class HeroFormationList : DynamicScrollView
 	}
 
 	/// <summary>
-	/// 上阵后：已上阵或不在了的英雄移出列表，其余的刷新
+	/// 上阵后：已上阵或不在了的英雄移出列表，其余的刷新，被换下(pos为0)的英雄加回列表
 	/// </summary>
 	public void update()
 	{
+		ArrayList listed = new ArrayList();
 		for (int i = Length() - 1; i >= 0; i--) {
 			HeroUpItem item = getChild(i).GetComponent<HeroUpItem>();
 			HeroInfo info = BaseData.Data.hero.getHeroInfo(item.info.pid);
@@ -31,6 +33,12 @@ public class HeroFormationList : DynamicScrollView
 				DestroyImmediate(item.gameObject);
 			} else {
 				item.show(info, true);
+				listed.Add(info.pid);
+			}
+		}
+		foreach (HeroInfo info in BaseData.Data.hero.heroList) {
+			if (info.pos == 0 && !listed.Contains(info.pid)) {
+				addItem(info, true);
 			}
 		}
 		Reposition();

@@ -34,6 +34,7 @@ public class HeroTests : GameTest
 		UI.Drop(Row(Bench, 0), Host.Find(Panel + "fbg/FormationItem4/drag"));
 		Assert.True(Host.Wait(() => Host.Find(Bench).transform.childCount == 2));
 		Assert.Equal(4, BaseData.Data.hero.getHeroInfo(4).pos);
+		Assert.Equal("[00c0ff]Grey Monk[-]", Host.Text(Panel + "fbg/FormationItem4/nameTxt"));
 
 		UI.Click(Row(Bench, 1));
 		Assert.Equal("[00ff00]Brown Scout[-]", Host.Text(Panel + "HeroFireOutPanel/nameTxt"));
@@ -41,6 +42,11 @@ public class HeroTests : GameTest
 		Assert.True(Host.Wait(() => Host.Find(Bench).transform.childCount == 1));
 		Assert.Null(BaseData.Data.hero.getHeroInfo(6));
 		Assert.Equal("[00c0ff]Grey Monk[-]", Host.Text(Panel + "fbg/FormationItem4/nameTxt"));
+
+		UI.Drop(Row(Bench, 0), Host.Find(Panel + "fbg/FormationItem1/drag"));
+		Assert.True(Host.Wait(() => BaseData.Data.hero.getHeroInfo(5).pos == 1));
+		Assert.Equal("[c000ff]Gold Lancer[-]", Host.Text(Panel + "fbg/FormationItem1/nameTxt"));
+		Assert.Equal(new[] { "[00c0ff]Red Knight[-] Lv.1" }, Names(Bench));
 	}
 
 	[Fact]
@@ -85,6 +91,7 @@ public class HeroTests : GameTest
 		Assert.False(Host.Active(Panel + "guideArrow1"));
 		Assert.Equal(60004, guide.guideId);
 		Assert.Equal("100", Host.Text(Panel + "bg/FormationItem4/cpiTxt"));
+		Assert.Equal("[c000ff]Gold Lancer[-] Lv.1", Host.Text(Panel + "bg/FormationItem4/nameTxt"));
 		Assert.Equal(new[] { "[00c0ff]Grey Monk[-] Lv.1", "[00ff00]Brown Scout[-] Lv.1" }, Names(Bench));
 	}
 
