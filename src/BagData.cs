@@ -73,8 +73,7 @@ public class BagData:BaseData
 		ItemInfo itemInfo = json2info<ItemInfo> (info);
 		itemInfo.initItem ();
 		ArrayList itemTypeList;
-		// The type group gets the item even when flag is nonzero, unlike initItems, which keeps
-		// flagged items out of listList.
+		// Like initItems, only an unflagged item goes into its type group; an earlier copy leaves it.
 		if (listList.ContainsKey (itemInfo.baseInfo.type)) {
 			itemTypeList = (ArrayList)listList [itemInfo.baseInfo.type];
 		} else {
@@ -89,7 +88,9 @@ public class BagData:BaseData
 			}
 		}
 		
-		itemTypeList.Add (itemInfo);
+		if (itemInfo.flag == 0) {
+			itemTypeList.Add (itemInfo);
+		}
 				
 		// Removes the id from both tables first, so an item whose flag changed moves between them
 		// with no duplicate-key error from Add.

@@ -346,12 +346,12 @@ public class BattleData : BaseData
 	}
 
 	/// <summary>
-	/// Requires at least one add beforehand, because handler is created only there.
+	/// Does nothing before the first add, because handler is created only there.
 	/// </summary>
 	public void removeBattleCallBack (int ftype, Action<int> callback)
 	{
 		int type = ftype;
-		ArrayList arrCallBack = (ArrayList)handler [type];
+		ArrayList arrCallBack = handler == null ? null : (ArrayList)handler [type];
 		if (arrCallBack == null) {
 			return;
 		}
@@ -371,6 +371,9 @@ public class BattleData : BaseData
 	/// </summary>
 	public void showCallBack ()
 	{
+		if (handler == null) {
+			return;
+		}
 		if (handler [type] != null) {
 			ArrayList arrCallBack = (ArrayList)handler [type];
 			foreach (Action<int> callback in arrCallBack) {

@@ -58,8 +58,8 @@ public class FightPanel : BaseMonoBehaviour {
 
 	private void testAttack(bool left)
 	{
-		// The attack stops when every hero on the attacking side, the side hit last, is dead.
-		if (checkAllDead (left)) {
+		// The attack stops when every hero on either side is dead.
+		if (checkAllDead (left) || checkAllDead (!left)) {
 			print ("Game Over");
 			return;
 		}
@@ -298,11 +298,14 @@ public class FightPanel : BaseMonoBehaviour {
 			foreach(DictionaryEntry de in leftArmy){
 				int key=(int)de.Key;
 				SuperAvatar hero=(SuperAvatar)addedMonsters[key];
+				if(hero.dead){
+					continue;
+				}
 				if(!hitHero){
 					hitHero=hero;
 				}else{
-					// Picks the left hero with the largest x and the right hero with the smallest
-					// x, the one closest to the middle, dead or alive.
+					// Picks the living left hero with the largest x and the living right hero with
+					// the smallest x, the one closest to the middle.
 					if(hero.transform.localPosition.x>hitHero.transform.localPosition.x){
 						hitHero=hero;
 					}
@@ -312,6 +315,9 @@ public class FightPanel : BaseMonoBehaviour {
 			foreach(DictionaryEntry de in rightArmy){
 				int key=(int)de.Key;
 				SuperAvatar hero=(SuperAvatar)addedMonsters[key];
+				if(hero.dead){
+					continue;
+				}
 				if(!hitHero){
 					hitHero=hero;
 				}else{

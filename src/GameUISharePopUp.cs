@@ -13,7 +13,7 @@ public class GameUISharePopUp : MonoBehaviour
     /// </summary>
     IEnumerator GenerateShareScreenshot()
     {
-        string fileName = Application.persistentDataPath + "pic.jpg";
+        string fileName = Application.persistentDataPath + "/pic.jpg";
         Debug.Log("fileName= " + fileName);
         if (File.Exists(fileName))
         {

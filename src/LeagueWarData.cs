@@ -431,12 +431,13 @@ public class LeagueWarData : BaseData
 
 	/// <summary>
 	/// Scales one side's kill share into the range above the faction bonus. For example, with bonus
-	/// 20 and kills 30 of 100: 0.3 * 80 + 20 = 44. When both kill counts are zero the division
-	/// gives NaN.
+	/// 20 and kills 30 of 100: 0.3 * 80 + 20 = 44. When both kill counts are zero the sides share
+	/// the range evenly: 0.5 * 80 + 20 = 60.
 	/// </summary>
 	public int getSelfPercent(Map mInfo, string count)
 	{
-        float num = Convert.ToInt64(count) / (float)(Convert.ToInt64(mInfo.defend_kill) + Convert.ToInt64(mInfo.attack_kill)) * (float)(100 - mInfo.city.faction_bonus) + (float)mInfo.city.faction_bonus;
+        float total = (float)(Convert.ToInt64(mInfo.defend_kill) + Convert.ToInt64(mInfo.attack_kill));
+        float num = (total == 0 ? 0.5f : Convert.ToInt64(count) / total) * (float)(100 - mInfo.city.faction_bonus) + (float)mInfo.city.faction_bonus;
 		return Mathf.RoundToInt(num);
 	}
 

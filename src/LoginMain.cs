@@ -463,6 +463,7 @@ public class LoginMain : BaseMonoBehaviour
 			Dialog.show (Manager.Language.GetString ("DialogDefaultTitle", string.Empty), label2, (yes) => {
 				if (!string.IsNullOrEmpty(goUrl)) {
 					showInfo.text = Manager.Language.GetString ("LoginMain.titleStr1", string.Empty);
+					Application.OpenURL (goUrl);
 				} else {
 					Manager.exit ();
 				}

@@ -83,9 +83,8 @@ public class MallDetailPanel : BaseMonoBehaviour {
     }
 
     private string getSellPrice(ItemInfo info) {
-        // The product is computed in int before widening to long, so a large count times a large
-        // unit price can wrap before the comparison with gold.
-        long need = itemNum * _resInfo.num;
+        // The product is computed in long, so a large count times a large unit price can't wrap.
+        long need = (long)itemNum * _resInfo.num;
         int pkg = Data.role.gold;
         string str = string.Empty;
         // Green when current gold covers the total, red otherwise; the text reads "total/gold",

@@ -55,16 +55,19 @@ public class ShareTipPanel : BaseMonoBehaviour {
         SoundUtils.PlaySFX(SoundUtils.effect.click);
         if(go == okBtn)
         {
-            StartCoroutine(share.GenerateShareImage());
-            // The image comes from a coroutine and is not awaited. sharePic simply runs 0.2 s
-            // later and expects the file to exist by then.
-            this.Invoke("sharePic", 0.2f);
+            // sharePic runs once the coroutine has saved the image.
+            StartCoroutine(shareImage());
 
         }
         else if(go == closeBtn)
         {
             this.gameObject.SetActive(false);
         }
+    }
+    private IEnumerator shareImage()
+    {
+        yield return share.GenerateShareImage();
+        sharePic();
     }
     private void sharePic()
     {       

@@ -225,7 +225,7 @@ namespace GameServer
 			int now = Now();
 			a.zones[conn.zone] = now;
 			conn.user = user;
-			JsonData res = Js.Obj("version", CacheVersion, "client", MinClient, "client_url", "com.example.game|https://127.0.0.1/update",
+			JsonData res = Js.Obj("version", CacheVersion, "client", MinClient, "client_url", Js.Str(d, "package") + "|https://127.0.0.1/update",
 				"cache_url", "http://127.0.0.1:" + httpPort + "/cache/" + CacheVersion + "/", "server_id", int.Parse(conn.zone), "server_time", now);
 			Role r = a.role;
 			if (r == null) { res["create"] = 1; return res; }

@@ -301,6 +301,7 @@ namespace EngineHost
 		public static RuntimePlatform platform { get; set; }
 		public static string persistentDataPath { get; set; }
 		public static NetworkReachability internetReachability { get; set; }
+		public static List<string> Opened { get; } = new List<string>();
 		static App() => SetDefaults();
 		internal static void SetDefaults()
 		{

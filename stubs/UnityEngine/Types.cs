@@ -97,6 +97,7 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability => App.internetReachability;
 		public static void CaptureScreenshot(string filename) => File.WriteAllBytes(filename, new Texture2D(640, 360).EncodeToJPG(75));
 		public static void Quit() => Debug.Log("Application.Quit");
+		public static void OpenURL(string url) => App.Opened.Add(url);
 	}
 
 	public class Handheld

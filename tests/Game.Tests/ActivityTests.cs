@@ -198,7 +198,7 @@ public class ActivityTests : GameTest
 		Assert.Equal("Not shared today", Host.Text(Panel + "dayTxt"));
 		Assert.Equal("20", Host.Text(Panel + "numTxt"));
 		Host.Click(Panel + "okBtn");
-		Engine.Run(0.3f);
+		Assert.True(Host.Wait(() => Share.Shared.Count > 0));
 		string image = Application.persistentDataPath + "/Share/1.jpg";
 		byte[] jpg = File.ReadAllBytes(image);
 		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2));

@@ -53,6 +53,8 @@ public class DataTests : GameTest
 		bag.delItem(3);
 		Assert.Equal(0, bag.showFoodTip());
 		Assert.Single(bag.getItemByType(ItemInfo.TypeFood));
+		bag.addItem(Json("{'id':2,'sysid':'exp1','num':5,'flag':1}"));
+		Assert.Equal(0, bag.getItemCount("exp1"));
 	}
 
 	[Fact]
@@ -111,6 +113,8 @@ public class DataTests : GameTest
 		Assert.Equal(30, first.toInfo[0].damage);
 		Assert.Null(((BattleData.Action)battle.getRoundAction(2)[0]).toInfo);
 
+		// a battle that ends with no callback ever added
+		new BattleData().showCallBack();
 		int typed = 0, fallback = 0;
 		battle.addBattleCallback(999, winner => fallback += winner);
 		battle.showCallBack();
@@ -160,6 +164,11 @@ public class DataTests : GameTest
 		Assert.Equal("gold:3", war.getResByType(2, 7));
 		Assert.Equal("", war.getResByType(5, 1));
 		Assert.Equal(9, war.getCityByType(4, 2));
+		// a battle just begun: no kills on either side
+		war.initData(Json("{'map':[{'id':1,'status':1,'defend':1,'attack':2,'defend_kill':'0','attack_kill':'0'}]}"));
+		war.init();
+		LeagueWarData.Map begun = (LeagueWarData.Map)war.battleList.Cast<object>().Single();
+		Assert.Equal(new[] { 55f, 45f }, new[] { begun.defend_per, begun.attack_per });
 	}
 
 	[Fact]

@@ -168,6 +168,7 @@ public class LoginTests : GameTest
 		Assert.Null(Host.Find("Dialog/noBtn"));
 		Host.Click("Dialog/yesBtn");
 		Assert.Equal("Opening the update page", Host.Text("UI Root/bg/showInfo"));
+		Assert.Equal("https://127.0.0.1/update", App.Opened.Last());
 		Engine.Run(1);
 		Assert.Equal("Login", Engine.ActiveScene);
 	}

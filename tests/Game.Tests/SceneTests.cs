@@ -22,8 +22,13 @@ public class SceneTests : GameTest
 		Assert.Equal(12, heroes.Select(hero => hero.shadow.depth).Distinct().Count() * 2);
 		Assert.Equal("shaqianmo_stand", left[0].model.spriteName);
 
+		// the right hero closest to the middle has died where it stands: attacks go to the living ones
+		SuperAvatar[] right = Enumerable.Range(101, 6).Select(i => (SuperAvatar)fight.addedMonsters[i]).OrderBy(hero => hero.standInit.x).ToArray();
+		right[0].showHP(-100);
+		right[0].transform.localPosition = right[0].standInit;
 		Host.Click("UI Root/FightPanel/testBtn");
 		Assert.True(Engine.RunUntil(() => Engine.Log.Contains("Game Over"), 400, 0.05f));
+		Assert.Contains(right.Skip(1), hero => hero.hpTxt.text != "100");
 		Assert.True(left.All(hero => hero.dead) || Enumerable.Range(101, 6).All(i => ((SuperAvatar)fight.addedMonsters[i]).dead));
 		Assert.True(heroes.Where(hero => hero.dead).All(hero => hero.hpTxt.text == "0"));
 		Engine.Run(3);
