@@ -51,7 +51,7 @@ public class HeroEvolutionDown : BaseMonoBehaviour {
 
 		int value = isFull?hinfo.upgrade_level:hinfo.upgrade_level + 1;
 		UISprite ring = base.GetComponent<UISprite>();
-		int value2 = Mathf.CeilToInt ((value + 1) / 2);
+		int value2 = Mathf.CeilToInt ((value + 1) / 2f);
 		value2 = (value2 > 5)?5:value2;
 		ring.spriteName = "x" + value2;
 		

@@ -37,12 +37,11 @@ public class InputKeyPanel : BaseMonoBehaviour
         UIEventListener.Get(keyBtn.gameObject).onClick = onClick;
         UIEventListener.Get(copyBtn.gameObject).onClick = onClick;
         cdkeyTxt.defaultText = Manager.Language.GetString("InputKeyPanel.cdkeyTxt");
-        // Submitting the invite-code field puts the invite code back. The true flag makes NGUI run
-        // this only once.
+        // Submitting the invite-code field puts the invite code back, on every submit.
         EventDelegate.Add(keyTxt.onSubmit, delegate ()
         {
             keyTxt.value = Data.activity.inviteInfo.code;
-        }, true);
+        }, false);
     }
 
     public void OnEnable()

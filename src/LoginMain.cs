@@ -309,6 +309,8 @@ public class LoginMain : BaseMonoBehaviour
 					}
 				}
 				
+				Data.serverAllList.Clear();
+				Data.serverSelfList.Clear();
 				foreach (DictionaryEntry value2 in list)
 				{
 					ServerInfo serverAll = Data.role.json2info<ServerInfo>((JsonData)value2.Value);

@@ -63,10 +63,10 @@ public class MazeMonsterPanel : BaseMonoBehaviour {
         _info = info;
         _x = x;
         _y = y;
-        // When event_des is empty, _sayInfo keeps its value from a previous show, and count is not
-        // reset.
+        // When event_des is empty there are no lines and the default talk text stays.
         if (string.IsNullOrEmpty(info.event_des)) {
             talkTxt.text = Manager.Language.GetString("MazeMonsterPanel.talkTxt");
+            _sayInfo = new string[0];
         } else {
             count = 0;
             _sayInfo = StringUtil.Split(info.event_des, "|");
@@ -77,7 +77,7 @@ public class MazeMonsterPanel : BaseMonoBehaviour {
         // showTalk runs as the avatar callback, so the first line appears and okBtn enables only
         // after the avatars are shown.
         avatarPanel.show(true, info.model_left, info.model, false, showTalk);
-        talkTxt.text = string.Empty;
+        talkTxt.text = _sayInfo.Length == 0 ? talkTxt.text : string.Empty;
         nameTxt.text = string.Empty;
         hero.hide();
     }

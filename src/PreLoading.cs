@@ -49,8 +49,8 @@ public class PreLoading : BaseMonoBehaviour
 	private string getNewText()
 	{
 		if (Res.hasCache && Cache.LoadingTipsList != null) {
-			// The int Range excludes its upper bound, so the last tip is never chosen.
-			int rid=UnityEngine.Random.Range(0,Cache.LoadingTipsList.Count-1);
+			// The int Range excludes its upper bound, so Count lets the last tip be chosen.
+			int rid=UnityEngine.Random.Range(0,Cache.LoadingTipsList.Count);
 			loading_tips lt=(loading_tips)Cache.LoadingTipsList[rid];
 			if(lt==null){
 				return string.Format(Manager.Language.GetString("PreLoading.count",string.Empty),rid);

@@ -109,8 +109,8 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 		Data.role.uid=uid;
 		Data.role.level=levelId;
 		Data.role.role_name=roleName;
-		// isFirst is per instance, so the registration stat goes out at most once per panel, until
-		// reportBraleza sets the flag.
+		// isFirst is per instance, so the registration stat goes out at most once per panel;
+		// reportBraleza sets the flag for every role.
 		if (!isFirst) {
 
 			WWW request = new WWW ("http://" + GlobalTools.StatsUrl + "/Tool_Stat/up/channel/" + BralezaSDK.instance.getChannel () + "/uid/" + Data.role.uid + "/type/reg/plat/" + Application.platform + "/sign/" + TakenTools.getSign (BralezaSDK.instance.getChannel () + Data.role.uid + "reg" + Application.platform));
@@ -124,6 +124,7 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 		dic.Add ("ROLE_ID",Data.role.uid);
 		if(!string.IsNullOrEmpty(Data.role.role_name)){
 			dic.Add ("ROLE_NAME",(Data.role.role_name));
+			isFirst = true;
 		}else{
 			// A role without a name is reported under a localized prefix plus the uid.
 			dic.Add ("ROLE_NAME",Manager.Language.GetString("ServerSelectPanel.stone ",string.Empty)+Data.role.uid);
@@ -287,8 +288,8 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 			}
 			else{
 				GlobalTools.GameIP=splitStr[0];
-				// ToInt16 throws for a port above 32767 or non-numeric text.
-				GlobalTools.GamePort=System.Convert.ToInt16(splitStr[1]);
+				// ToInt32 throws for non-numeric text.
+				GlobalTools.GamePort=System.Convert.ToInt32(splitStr[1]);
 				// The connection starts half a second later through delayConnect.
 				Invoke("delayConnect",0.5f);
 			}
@@ -307,17 +308,16 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 
 				if(!PlayerPrefsUtility.HasKey("UserInfo.txt?tag=serverid"))
 				{
-					// Stores the day of the month, so notices are fetched at most once per day
-					// number; the same day in a later month is treated as already seen.
-					PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",DateTime.Now.Day);
+					// Stores the date as yyyyMMdd, so notices are fetched at most once a day.
+					PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",int.Parse(DateTime.Now.ToString("yyyyMMdd")));
 					Socket.Send(CMD.Notice_getinfo,null,null);
 				}
 				else															//判断是否是新的一天
 				{
 					severStr = PlayerPrefsUtility.GetInt("UserInfo.txt?tag=serverid");
-					if(severStr!=DateTime.Now.Day)
+					if(severStr!=int.Parse(DateTime.Now.ToString("yyyyMMdd")))
 					{
-						PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",DateTime.Now.Day);
+						PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",int.Parse(DateTime.Now.ToString("yyyyMMdd")));
 						Socket.Send(CMD.Notice_getinfo,null,null);	
 					}
 				}

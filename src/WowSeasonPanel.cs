@@ -66,10 +66,8 @@ public class WowSeasonPanel : BaseMonoBehaviour {
     public void OnEnable() {
         if (Socket) {
             Socket.addCallBack(CMD.WorldWar_getFInfo, OnMsg);
+            Socket.Send(CMD.WorldWar_getFInfo);
         }
-        // The send is outside the Socket check, so it runs even when the callback was not
-        // registered.
-        Socket.Send(CMD.WorldWar_getFInfo);
     }
 
     public void OnDisable() {

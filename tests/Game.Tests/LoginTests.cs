@@ -110,7 +110,7 @@ public class LoginTests : GameTest
 		Assert.True(Host.ServerShown());
 		Engine.Run(0.5f);
 		Assert.Equal("version：1.100.0.7.3", Host.Text("UI Root/bg/versionTxt"));
-		Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("UserInfo.txt?tag=serverid"));
+		Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), PlayerPrefs.GetInt("UserInfo.txt?tag=serverid"));
 		Assert.NotNull(Host.Find("UI Root/panels/NoticePanel"));
 
 		Host.Click(Select + "goBg/goBtn");
@@ -142,7 +142,7 @@ public class LoginTests : GameTest
 	public void NoticesAreFetchedOnceADay()
 	{
 		Start();
-		PlayerPrefs.SetInt("UserInfo.txt?tag=serverid", DateTime.Now.Day);
+		PlayerPrefs.SetInt("UserInfo.txt?tag=serverid", int.Parse(DateTime.Now.ToString("yyyyMMdd")));
 		DebugLogin(NewName(), "test");
 		Assert.True(Host.ServerShown());
 		Engine.Run(0.5f);
@@ -171,6 +171,11 @@ public class LoginTests : GameTest
 		Assert.Equal("https://127.0.0.1/update", App.Opened.Last());
 		Engine.Run(1);
 		Assert.Equal("Login", Engine.ActiveScene);
+		// go again once the button is back: one registration stat for the role
+		Engine.Run(5);
+		Host.Click(Select + "goBg/goBtn");
+		Assert.True(Host.Wait(() => Engine.ActiveScene == "Index"));
+		Assert.Equal(1, Count(server.Stats, path => path.Contains("/uid/" + BaseData.Data.role.uid + "/type/reg/")));
 	}
 
 	[Fact]

@@ -43,6 +43,12 @@ public class SceneTests : GameTest
 		const string Panel = "UI Root/MazeMonsterPanel/";
 		Host.Click(Panel + "okBtn");
 		Assert.False(Host.Active("UI Root/MazeMonsterPanel"));
+		// an event with no lines keeps the default text, and ok moves on
+		panel.show(new fb_event { event_des = "", cpi = 300, model = "goblin", model_left = "" }, 1, 2);
+		Engine.Run(0.4f);
+		Assert.Equal("...", Host.Text(Panel + "talkTxt"));
+		Host.Click(Panel + "okBtn");
+		Assert.False(Host.Active("UI Root/MazeMonsterPanel"));
 
 		panel.show(new fb_event { event_des = "role#hero101#Who goes there?|Goblin#goblin#Grr!#Fight", cpi = 300, model = "goblin", model_left = "" }, 2, 3);
 		Assert.Equal("Difficulty: Even", Host.Text(Panel + "descTxt"));
