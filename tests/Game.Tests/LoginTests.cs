@@ -172,10 +172,12 @@ public class LoginTests : GameTest
 		Engine.Run(1);
 		Assert.Equal("Login", Engine.ActiveScene);
 		// go again once the button is back: one registration stat for the role
+		string reg = "/uid/" + BaseData.Data.role.uid + "/type/reg/";
+		Assert.True(Host.Wait(() => Count(server.Stats, path => path.Contains(reg)) == 1));
 		Engine.Run(5);
 		Host.Click(Select + "goBg/goBtn");
 		Assert.True(Host.Wait(() => Engine.ActiveScene == "Index"));
-		Assert.Equal(1, Count(server.Stats, path => path.Contains("/uid/" + BaseData.Data.role.uid + "/type/reg/")));
+		Assert.Equal(1, Count(server.Stats, path => path.Contains(reg)));
 	}
 
 	[Fact]
