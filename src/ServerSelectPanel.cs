@@ -306,18 +306,19 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 				goBtn.isEnabled=true;
 				reportBtn.isEnabled=true;
 
+				// Stores the date as yyyyMMdd, so notices are fetched at most once a day.
+				int today = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 				if(!PlayerPrefsUtility.HasKey("UserInfo.txt?tag=serverid"))
 				{
-					// Stores the date as yyyyMMdd, so notices are fetched at most once a day.
-					PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",int.Parse(DateTime.Now.ToString("yyyyMMdd")));
+					PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",today);
 					Socket.Send(CMD.Notice_getinfo,null,null);
 				}
 				else															//判断是否是新的一天
 				{
 					severStr = PlayerPrefsUtility.GetInt("UserInfo.txt?tag=serverid");
-					if(severStr!=int.Parse(DateTime.Now.ToString("yyyyMMdd")))
+					if(severStr!=today)
 					{
-						PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",int.Parse(DateTime.Now.ToString("yyyyMMdd")));
+						PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",today);
 						Socket.Send(CMD.Notice_getinfo,null,null);	
 					}
 				}

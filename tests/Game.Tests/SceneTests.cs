@@ -29,7 +29,7 @@ public class SceneTests : GameTest
 		Host.Click("UI Root/FightPanel/testBtn");
 		Assert.True(Engine.RunUntil(() => Engine.Log.Contains("Game Over"), 400, 0.05f));
 		Assert.Contains(right.Skip(1), hero => hero.hpTxt.text != "100");
-		Assert.True(left.All(hero => hero.dead) || Enumerable.Range(101, 6).All(i => ((SuperAvatar)fight.addedMonsters[i]).dead));
+		Assert.True(left.All(hero => hero.dead) || right.All(hero => hero.dead));
 		Assert.True(heroes.Where(hero => hero.dead).All(hero => hero.hpTxt.text == "0"));
 		Engine.Run(3);
 		Assert.Single(Engine.Log, line => line == "Game Over");
