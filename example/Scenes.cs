@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes and prefabs of the game, built the way the editor would: the objects, the components and the
-/// wired fields that the scripts look up (shared/GAPS.md H and I).
+/// wired fields that the scripts look up.
 /// </summary>
 public static partial class Scenes
 {

@@ -5,7 +5,7 @@ using EngineHost;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 to 12 and 19, in the Index scene: mall, lucky cat, gift code, lucky share, daily share, season ranks.</summary>
+/// <summary>In the Index scene: mall, lucky cat, gift code, lucky share, daily share, season ranks.</summary>
 public class ActivityTests : GameTest
 {
 	static string[] Texts(string rows, string label)

@@ -3,7 +3,7 @@ using EngineHost;
 using LitJson;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: the config tables, the language table, json2info and the reply dispatch.</summary>
+/// <summary>The shared rules: the config tables, the language table, json2info and the reply dispatch.</summary>
 public class CoreTests : GameTest
 {
 	[Fact]

@@ -7,7 +7,7 @@ using EngineHost;
 using LitJson;
 using Xunit;
 
-/// <summary>Job 22: the data classes fed with the server's JSON (single quotes stand for double ones), on the config tables of a login.</summary>
+/// <summary>The data classes fed with the server's JSON (single quotes stand for double ones), on the config tables of a login.</summary>
 public class DataTests : GameTest
 {
 	public DataTests()

@@ -3,7 +3,7 @@ using EngineHost;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 16 and 20: formation, line-up, awakening list, evolution, skill and stone boxes.</summary>
+/// <summary>Formation, line-up, awakening list, evolution, skill and stone boxes.</summary>
 public class HeroTests : GameTest
 {
 	static string[] Names(string rows)

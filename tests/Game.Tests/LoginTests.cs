@@ -4,7 +4,7 @@ using EngineHost;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 7 and 24: start, login, server list, entering the game, a new role, notices, preloading.</summary>
+/// <summary>Start, login, server list, entering the game, a new role, notices, preloading.</summary>
 public class LoginTests : GameTest
 {
 	const string Select = "UI Root/ServerSelectPanel/";

@@ -3,7 +3,7 @@ using EngineHost;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17, 18, 21 and 23: the test fight, the maze talk, the waiting queue and the full-screen movie.</summary>
+/// <summary>The test fight, the maze talk, the waiting queue and the full-screen movie.</summary>
 public class SceneTests : GameTest
 {
 	[Fact]
