@@ -126,9 +126,9 @@ public class LeagueWarData : BaseData
 	{
 		this.mapList = new ArrayList();
 		this.battleList = new ArrayList();
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		float faction1Count = 0f;
+		float faction2Count = 0f;
+		float faction3Count = 0f;
         for (int i = 0; i < this.map.Length; i++)
 		{
             Map map = base.json2info<Map>(this.map[i]);
@@ -157,24 +157,24 @@ public class LeagueWarData : BaseData
             // them.
             if (map.defend == 1)
 			{
-				num += 1f;
+				faction1Count += 1f;
 			}
             else if (map.defend == 2)
 			{
-				num2 += 1f;
+				faction2Count += 1f;
 			}
             else if (map.defend == 3)
 			{
-				num3 += 1f;
+				faction3Count += 1f;
 			}
 		}
         // Sorting by id happens after the loop, so initBattle can later index mapList in id order.
         this.mapList.Sort(new LeagueWarData.CityCompare());
         // Share of all cities held, as a percentage; for example 3 of 12 cities gives 25. With an
         // empty map array this divides by zero and yields NaN.
-        this.getPer1 = num / (float)this.map.Length * 100f;
-        this.getPer2 = num2 / (float)this.map.Length * 100f;
-        this.getPer3 = num3 / (float)this.map.Length * 100f;
+        this.getPer1 = faction1Count / this.map.Length * 100f;
+        this.getPer2 = faction2Count / this.map.Length * 100f;
+        this.getPer3 = faction3Count / this.map.Length * 100f;
         this.initMembers();
 	}
 
@@ -315,16 +315,14 @@ public class LeagueWarData : BaseData
 			this.defendList.Add(enemy);
 			// Every joined player starts at a fixed 20 of 20 hp on the client, whatever the server
 			// sent.
-			int num = enemy.hp_max = 20;
-			enemy.hp = num;
+			enemy.hp = enemy.hp_max = 20;
 		}
 
 		for (int i = 0; i < this.list_attack.Length; i++)
 		{
-			Enemy enemy2 = base.json2info<Enemy>(this.list_attack[i]);
-			this.attackList.Add(enemy2);
-			int num2 = enemy2.hp_max = 20;
-			enemy2.hp = num2;
+			Enemy enemy = base.json2info<Enemy>(this.list_attack[i]);
+			this.attackList.Add(enemy);
+			enemy.hp = enemy.hp_max = 20;
 		}
 	}
 
@@ -368,8 +366,8 @@ public class LeagueWarData : BaseData
 
 		for (int j = 0; j < this.rank_attack.Length; j++)
 		{
-			RankPlayerInfo rankPlayerInfo2 = base.json2info<RankPlayerInfo>(this.rank_attack[j]);
-			this.rankAttackList.Add(rankPlayerInfo2.rank, rankPlayerInfo2);
+			RankPlayerInfo rankPlayerInfo = base.json2info<RankPlayerInfo>(this.rank_attack[j]);
+			this.rankAttackList.Add(rankPlayerInfo.rank, rankPlayerInfo);
 		}
 	}
 
@@ -436,9 +434,8 @@ public class LeagueWarData : BaseData
 	/// </summary>
 	public int getSelfPercent(Map mInfo, string count)
 	{
-        float total = (float)(Convert.ToInt64(mInfo.defend_kill) + Convert.ToInt64(mInfo.attack_kill));
-        float num = (total == 0 ? 0.5f : Convert.ToInt64(count) / total) * (float)(100 - mInfo.city.faction_bonus) + (float)mInfo.city.faction_bonus;
-		return Mathf.RoundToInt(num);
+        float total = Convert.ToInt64(mInfo.defend_kill) + Convert.ToInt64(mInfo.attack_kill);
+        return Mathf.RoundToInt((total == 0 ? 0.5f : Convert.ToInt64(count) / total) * (100 - mInfo.city.faction_bonus) + mInfo.city.faction_bonus);
 	}
 
 	public void initHangInfo(JsonData msg)
