@@ -75,10 +75,10 @@ public class LoginMain : BaseMonoBehaviour
 		userTxt1 = bg.transform.FindChild ("debugObj/username/Label").GetComponent<UILabel> ();
 		channelTxt = bg.transform.FindChild ("debugObj/passwordTxt/password/Label").GetComponent<UILabel> ();
 		
-		Transform serverList = GameObject.Find ("UI Root").transform;
+		Transform uiRoot = GameObject.Find ("UI Root").transform;
 	
 		
-		skip = serverList.Find ("skipBtn/Label").GetComponent<UILabel> ();
+		skip = uiRoot.Find ("skipBtn/Label").GetComponent<UILabel> ();
 
 		InitDefaultUIlabel ();
 
@@ -89,7 +89,7 @@ public class LoginMain : BaseMonoBehaviour
 		{
 		userTxt1.text = Manager.Language.GetString ("LoginMain.userTxt1", string.Empty);
 		channelTxt.text = Manager.Language.GetString ("LoginMain.channelTxt", string.Empty);
-		skip.text = Manager.Language.GetString ("LoginMain.skip", string.Empty);;
+		skip.text = Manager.Language.GetString ("LoginMain.skip", string.Empty);
 
 		}
 
@@ -297,13 +297,12 @@ public class LoginMain : BaseMonoBehaviour
 				}
 				
 				IDictionary list = jsonData["list"];
-				IDictionary contents = jsonData; 
-				bool self = contents.Contains("self");
-				IDictionary jsonData2 = null;
+				bool self = content.Contains("self");
+				IDictionary selfList = null;
 				if (self)
 				{
-					jsonData2 = jsonData["self"];
-					if (jsonData2 == null)
+					selfList = jsonData["self"];
+					if (selfList == null)
 					{
 						self = false;
 					}
@@ -311,17 +310,17 @@ public class LoginMain : BaseMonoBehaviour
 				
 				Data.serverAllList.Clear();
 				Data.serverSelfList.Clear();
-				foreach (DictionaryEntry value2 in list)
+				foreach (DictionaryEntry entry in list)
 				{
-					ServerInfo serverAll = Data.role.json2info<ServerInfo>((JsonData)value2.Value);
+					ServerInfo serverAll = Data.role.json2info<ServerInfo>((JsonData)entry.Value);
 					Data.serverAllList.Add(serverAll);
 				}
 				
 				if (self)
 				{
-					foreach (DictionaryEntry value2 in jsonData2)
+					foreach (DictionaryEntry entry in selfList)
 					{
-						ServerInfo serverSelf = Data.role.json2info<ServerInfo>((JsonData)value2.Value);
+						ServerInfo serverSelf = Data.role.json2info<ServerInfo>((JsonData)entry.Value);
 						Data.serverSelfList.Add(serverSelf);
 					}
 				}
@@ -386,8 +385,7 @@ public class LoginMain : BaseMonoBehaviour
 		{
 		//显示游戏版本号
 		versionTxt.text = "version：" + Application.version + "." + cache + "." + version;
-		long ClientTime = System.Convert.ToInt64 (StringUtil.Split (Application.version, ".") [1]);
-		GlobalTools.ClientTime = ClientTime;
+		GlobalTools.ClientTime = System.Convert.ToInt64 (StringUtil.Split (Application.version, ".") [1]);
 		}
 
 		void testNetWork ()
@@ -448,8 +446,7 @@ public class LoginMain : BaseMonoBehaviour
 		
 		Debuger.Log("CacheUrl->" + GlobalTools.CacheUrl);
 
-		long ClientTime = GlobalTools.ClientTime;
-		if (GlobalTools.ClientVer > ClientTime)
+		if (GlobalTools.ClientVer > GlobalTools.ClientTime)
 		{
 			//更新地址
 			string iPhoneUrl = msg ["data"] ["client_url"].ToString ();
@@ -461,8 +458,8 @@ public class LoginMain : BaseMonoBehaviour
 						break;
 					}
 				}
-			string label2 = string.IsNullOrEmpty(goUrl) ? Manager.Language.GetString ("LoginMain.titleStr1", string.Empty) : Manager.Language.GetString ("LoginMain.titleStr2", string.Empty);
-			Dialog.show (Manager.Language.GetString ("DialogDefaultTitle", string.Empty), label2, (yes) => {
+			string dialogText = string.IsNullOrEmpty(goUrl) ? Manager.Language.GetString ("LoginMain.titleStr1", string.Empty) : Manager.Language.GetString ("LoginMain.titleStr2", string.Empty);
+			Dialog.show (Manager.Language.GetString ("DialogDefaultTitle", string.Empty), dialogText, (yes) => {
 				if (!string.IsNullOrEmpty(goUrl)) {
 					showInfo.text = Manager.Language.GetString ("LoginMain.titleStr1", string.Empty);
 					Application.OpenURL (goUrl);
