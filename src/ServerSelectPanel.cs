@@ -39,7 +39,7 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 
 	private bool isFirst = false;
 
-	private int severStr;
+	private int noticeDate;
 
 	private void Awake()
 	{
@@ -301,8 +301,8 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 
 	private void delayConnect(){
 
-		ConnectSocket (delegate(bool boo) {
-			if(boo){
+		ConnectSocket (delegate(bool connected) {
+			if(connected){
 				goBtn.isEnabled=true;
 				reportBtn.isEnabled=true;
 
@@ -315,8 +315,8 @@ public class ServerSelectPanel : BaseMonoBehaviour {
 				}
 				else															//判断是否是新的一天
 				{
-					severStr = PlayerPrefsUtility.GetInt("UserInfo.txt?tag=serverid");
-					if(severStr!=today)
+					noticeDate = PlayerPrefsUtility.GetInt("UserInfo.txt?tag=serverid");
+					if(noticeDate!=today)
 					{
 						PlayerPrefsUtility.SetInt("UserInfo.txt?tag=serverid",today);
 						Socket.Send(CMD.Notice_getinfo,null,null);	
