@@ -21,8 +21,8 @@ public class LoginMsg
 			if (!string.IsNullOrEmpty (accessToken)) {
 				return accessToken;
 			}
-			string mouthStr = DateTime.Now.Month >= 10 ? DateTime.Now.Month.ToString () : "0" + DateTime.Now.Month;
-			string data = userName + DateTime.Now.Year + mouthStr + DateTime.Now.Day + "YOUR_SIGN_SECRET";
+			string monthStr = DateTime.Now.Month >= 10 ? DateTime.Now.Month.ToString () : "0" + DateTime.Now.Month;
+			string data = userName + DateTime.Now.Year + monthStr + DateTime.Now.Day + "YOUR_SIGN_SECRET";
 			data = GetMD5 (data);
 			return data;
 		}
