@@ -178,7 +178,7 @@ public class NewFormationPanel : BaseMonoBehaviour
         }
         onlineTxt.text = Data.hero.fightList.Count + "/" + Data.role.fight_max;
         showHeroType();
-        int num = Data.role.fight_max;
+        int fightMax = Data.role.fight_max;
         Hashtable fightList = Data.hero.fightList;
         // An empty line-up skips both the slot refresh and the scroll refresh.
         if (fightList == null || fightList.Count == 0)
@@ -186,7 +186,7 @@ public class NewFormationPanel : BaseMonoBehaviour
             return;
         }
         // fightList is keyed by slot number 1..fight_max. An empty slot passes null to showCpi.
-        for (int i = 1; i <= num; i++)
+        for (int i = 1; i <= fightMax; i++)
         {
             GameObject go = this.gameObject.transform.FindChild("bg/FormationItem" + i).gameObject;
             HeroUpItem item = go.GetComponent<HeroUpItem>();
@@ -219,15 +219,15 @@ public class NewFormationPanel : BaseMonoBehaviour
     /// </summary>
     public void show()
     {
-        int num = Data.role.fight_max;
+        int fightMax = Data.role.fight_max;
         showHeroType();
-        onlineTxt.text = Data.hero.fightList.Count + "/" + num;
+        onlineTxt.text = Data.hero.fightList.Count + "/" + fightMax;
         Hashtable fightList = Data.hero.fightList;
         if (fightList == null || fightList.Count == 0)
         {
             return;
         }
-        for (int i = 1; i <= num; i++)
+        for (int i = 1; i <= fightMax; i++)
         {
             GameObject go = this.gameObject.transform.FindChild("bg/FormationItem" + i).gameObject;
             HeroUpItem item = go.GetComponent<HeroUpItem>();
@@ -397,15 +397,15 @@ public class NewFormationPanel : BaseMonoBehaviour
         for (int i = 0; i < skillGrid.transform.childCount; i++)
         {
             GameObject go = skillGrid.transform.GetChild(i).gameObject;
-            SkillBox z = go.GetComponent<SkillBox>();
-            z.select.SetActive(false);
+            SkillBox childBox = go.GetComponent<SkillBox>();
+            childBox.select.SetActive(false);
         }
         box.select.SetActive(true);
     }
     public void hideSelect()
     {
-        int num = Data.role.fight_max;
-        for (int i = 1; i <= num; i++)
+        int fightMax = Data.role.fight_max;
+        for (int i = 1; i <= fightMax; i++)
         {
             GameObject go = this.gameObject.transform.FindChild("bg/FormationItem" + i).gameObject;
             HeroUpItem item = go.GetComponent<HeroUpItem>();
