@@ -94,8 +94,7 @@ public class HeroAwakeList : BaseMonoBehaviour {
 		
 		list.Sort(new HeroCompare());
 		foreach(HeroInfo hinfo in list){
-			HeroInfo info  = hinfo;
-			heroList.addItem(info,this);
+			heroList.addItem(hinfo,this);
 		}
 		
 		heroList.Reposition();
