@@ -21,8 +21,8 @@ public class HeroEvolutionDown : BaseMonoBehaviour {
 	public void show(HeroInfo hinfo){
 		info = hinfo;
 		UISprite ring = base.GetComponent<UISprite>();
-		int value2 = ((info.upgrade_level+1) > 5)?5:(info.upgrade_level+1);
-		ring.spriteName = "x"+ value2;
+		int ringNum = ((info.upgrade_level+1) > 5)?5:(info.upgrade_level+1);
+		ring.spriteName = "x"+ ringNum;
 
 		Avatar.gameObject.SetActive(true);
 		Avatar.show(hinfo.mod);
@@ -51,9 +51,9 @@ public class HeroEvolutionDown : BaseMonoBehaviour {
 
 		int value = isFull?hinfo.upgrade_level:hinfo.upgrade_level + 1;
 		UISprite ring = base.GetComponent<UISprite>();
-		int value2 = Mathf.CeilToInt ((value + 1) / 2f);
-		value2 = (value2 > 5)?5:value2;
-		ring.spriteName = "x" + value2;
+		int ringNum = Mathf.CeilToInt ((value + 1) / 2f);
+		ringNum = (ringNum > 5)?5:ringNum;
+		ring.spriteName = "x" + ringNum;
 		
 		Avatar.gameObject.SetActive(true);
 		Avatar.show(hinfo.mod);
