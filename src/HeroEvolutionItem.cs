@@ -110,13 +110,13 @@ public class HeroEvolutionItem : BaseMonoBehaviour {
 		starBox.SetActive(info.upgrade_level > 0);
 		star.spriteName = "l"+(info.upgrade_level);
 
-		hero_upgrade info2 = Cache.getUpgradeByQuality(info.quality,info.upgrade_level + 1);
+		hero_upgrade nextUpgrade = Cache.getUpgradeByQuality(info.quality,info.upgrade_level + 1);
 		long amount = Data.bag.getItemCount(info.baseInfo.hero_card);
-		if(info2 != null){
+		if(nextUpgrade != null){
 			//金币消耗
-			ResInfo cost = ResInfo.str2info(info2.extra_req);
+			ResInfo cost = ResInfo.str2info(nextUpgrade.extra_req);
 			
-			int need = info.master == 1?info2.card_num_special: info2.card_num;
+			int need = info.master == 1?nextUpgrade.card_num_special: nextUpgrade.card_num;
 			red.SetActive(amount >= need && Data.role.coin >= cost.num);
 		}else{
 			red.SetActive(false);
