@@ -181,29 +181,28 @@ public class HeroEvolutionPanel : BaseMonoBehaviour {
 			string wow_power_sp1 = info2 != null?(info2.wow_power_sp != null?info2.wow_power_sp:"0"):"0";
 			string wow_power_sp2 = info1 != null?(info1.wow_power_sp != null?info1.wow_power_sp:"0"):"0";
 			
-			int number = 0;
-			int number2 = 0;
-			int number3 = 0;
-			int number4 = 0;
+			int atkAdd = 0;
+			int hpAdd = 0;
+			int powerAdd = 0;
+			int speedAdd = 0;
 
-			number4 = System.Convert.ToInt32(wow_speed_sp1) - System.Convert.ToInt32(wow_speed_sp2);
-			number3 = System.Convert.ToInt32(wow_power_sp1) - System.Convert.ToInt32(wow_power_sp2);
+			speedAdd = System.Convert.ToInt32(wow_speed_sp1) - System.Convert.ToInt32(wow_speed_sp2);
+			powerAdd = System.Convert.ToInt32(wow_power_sp1) - System.Convert.ToInt32(wow_power_sp2);
 
 			for(int i = 0;i<infos1.Length;i++){
 				string[] smallstr = StringUtil.Split(infos1[i],":");
 				string[] orstr = StringUtil.Split(infos2[i],":");
 				if(smallstr[0] == "atk"){
-					number = System.Convert.ToInt32(smallstr[1])-System.Convert.ToInt32(orstr[1]);
+					atkAdd = System.Convert.ToInt32(smallstr[1])-System.Convert.ToInt32(orstr[1]);
 				}else if(smallstr[0] == "hp"){
-					number2 = System.Convert.ToInt32(smallstr[1])-System.Convert.ToInt32(orstr[1]);
+					hpAdd = System.Convert.ToInt32(smallstr[1])-System.Convert.ToInt32(orstr[1]);
 				}
 			}
 			
 			setting_info level_info = (setting_info)Cache.SettingInfo["hero_default_level_max"];
-			string sef = "Lv.";
-			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.1", string.Empty), sef, info2.level_cap + System.Convert.ToInt32(level_info.value));
-			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.2", string.Empty), number, number2);
-			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.4", string.Empty), number4, number3);
+			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.1", string.Empty), "Lv.", info2.level_cap + System.Convert.ToInt32(level_info.value));
+			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.2", string.Empty), atkAdd, hpAdd);
+			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.4", string.Empty), speedAdd, powerAdd);
 			desc += string.Format(Manager.Language.GetString("HeroEvolutionPanel.descTxt.3", string.Empty), info2.effect_rate);
 			
 			descTxt.text = desc;
