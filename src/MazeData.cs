@@ -78,8 +78,8 @@ public class MazeData : BaseData
 		this.eventCfgList = new ArrayList();
 		for (int j = 0; j < this.event_cfgs.Length; j++)
 		{
-			fb_event fb_event = base.json2info<fb_event>(this.event_cfgs[j]);
-			this.eventCfgList.Add(fb_event);
+			fb_event eventCfg = base.json2info<fb_event>(this.event_cfgs[j]);
+			this.eventCfgList.Add(eventCfg);
 		}
 	}
 
