@@ -38,8 +38,7 @@ public class MergyData : BaseData
         this.changeList = new ArrayList();
 		foreach (DictionaryEntry dictionaryEntry in (IDictionary)this.item)
 		{
-            JsonData obj = (JsonData)dictionaryEntry.Value;
-            MergyItem mergyItem = base.json2info<MergyData.MergyItem>(obj);
+            MergyItem mergyItem = base.json2info<MergyData.MergyItem>((JsonData)dictionaryEntry.Value);
             // item_info is initialized right after parsing, and a missing item_info in the JSON
             // throws at this point.
             mergyItem.item_info.initItem();
@@ -69,9 +68,9 @@ public class MergyData : BaseData
 		{
 			for (int j = 1; j <= 3; j++)
 			{
-				string text = i.ToString() + "_" + j.ToString();
-				Map map = base.json2info<Map>(msg[text]);
-                this.MapList.Add(text, map);
+				string key = i.ToString() + "_" + j.ToString();
+				Map map = base.json2info<Map>(msg[key]);
+                this.MapList.Add(key, map);
 			}
 		}
 	}
@@ -104,21 +103,21 @@ public class MergyData : BaseData
             // Convert throws.
             foreach (DictionaryEntry dictionaryEntry in (IDictionary)this.players)
             {
-                string text = dictionaryEntry.Key.ToString();
+                string playerKey = dictionaryEntry.Key.ToString();
                 // This parses through the shared BaseData.Data.mergy instance, so that instance
                 // must exist before init runs.
-                THeroInfo THeroInfo = BaseData.Data.mergy.json2info<THeroInfo>((JsonData)dictionaryEntry.Value);
-                THeroInfo.uid = Convert.ToInt32(text);
-                this.playersList.Add(THeroInfo);
+                THeroInfo player = BaseData.Data.mergy.json2info<THeroInfo>((JsonData)dictionaryEntry.Value);
+                player.uid = Convert.ToInt32(playerKey);
+                this.playersList.Add(player);
             }
             foreach (DictionaryEntry dictionaryEntry2 in (IDictionary)this.negotiate)
             {
-                string text3 = dictionaryEntry2.Key.ToString();
-                THeroInfo THeroInfo2 = BaseData.Data.mergy.json2info<THeroInfo>((JsonData)dictionaryEntry2.Value);
+                string negotiateKey = dictionaryEntry2.Key.ToString();
+                THeroInfo negotiateHero = BaseData.Data.mergy.json2info<THeroInfo>((JsonData)dictionaryEntry2.Value);
                 // Negotiation heroes reuse id as uid, and the list is keyed by the numeric form of
                 // the JSON key.
-                THeroInfo2.uid = THeroInfo2.id;
-                this.negotiateList.Add(Convert.ToInt32(text3), THeroInfo2);
+                negotiateHero.uid = negotiateHero.id;
+                this.negotiateList.Add(Convert.ToInt32(negotiateKey), negotiateHero);
             }
         }
     }
