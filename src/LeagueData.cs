@@ -71,33 +71,33 @@ public class LeagueData : BaseData
 	public void initMembers(JsonData jsonData)
 	{
 		// Each call replaces the whole member list with a new one rather than merging into it.
-		JsonData jsonData2 = jsonData["list"];
+		JsonData list = jsonData["list"];
 		this.memberList = new ArrayList();
-		for (int i = 0; i < jsonData2.Count; i++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			MemberInfo memberInfo = base.json2info<MemberInfo>(jsonData2[i]);
+			MemberInfo memberInfo = base.json2info<MemberInfo>(list[i]);
 			this.memberList.Add(memberInfo);
 		}
 	}
 
 	public void initLogs(JsonData jsonData)
 	{
-		JsonData jsonData2 = jsonData["list"];
+		JsonData list = jsonData["list"];
 		this.logList = new ArrayList();
-		for (int i = 0; i < jsonData2.Count; i++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			Message message = base.json2info<Message>(jsonData2[i]);
+			Message message = base.json2info<Message>(list[i]);
 			this.logList.Add(message);
 		}
 	}
 
 	public void initGodness(JsonData jsonData)
 	{
-		JsonData jsonData2 = jsonData["list"];
+		JsonData list = jsonData["list"];
 		this.godnessList = new Hashtable();
 		// The goddess list arrives as a JSON object keyed by entry, not an array, hence the
 		// IDictionary cast.
-		foreach (DictionaryEntry dictionaryEntry in (IDictionary)jsonData2)
+		foreach (DictionaryEntry dictionaryEntry in (IDictionary)list)
 		{
 			Godness godness = base.json2info<Godness>((JsonData)dictionaryEntry.Value);
 			// Hashtable.Add throws on a duplicate id, so the server list must not repeat a
@@ -120,11 +120,11 @@ public class LeagueData : BaseData
 
 	public void initPosition(JsonData jsonData)
 	{
-		JsonData jsonData2 = jsonData["list"];
+		JsonData list = jsonData["list"];
 		this.posList = new ArrayList();
-		for (int i = 0; i < jsonData2.Count; i++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			Position position = base.json2info<Position>(jsonData2[i]);
+			Position position = base.json2info<Position>(list[i]);
 			this.posList.Add(position);
 		}
 	}

@@ -24,8 +24,8 @@ public class MallData : BaseData
             foreach (DictionaryEntry dictionaryEntry in (IDictionary)this.logs)
 			{
                 var itemId = Convert.ToInt32(dictionaryEntry.Key.ToString());
-                var num = Convert.ToInt32(dictionaryEntry.Value.ToString());
-                this.msgList.Add(itemId, num);
+                var buyCount = Convert.ToInt32(dictionaryEntry.Value.ToString());
+                this.msgList.Add(itemId, buyCount);
 			}
 		}
 	}

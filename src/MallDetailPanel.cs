@@ -85,17 +85,17 @@ public class MallDetailPanel : BaseMonoBehaviour {
     private string getSellPrice(ItemInfo info) {
         // The product is computed in long, so a large count times a large unit price can't wrap.
         long need = (long)itemNum * _resInfo.num;
-        int pkg = Data.role.gold;
+        int gold = Data.role.gold;
         string str = string.Empty;
         // Green when current gold covers the total, red otherwise; the text reads "total/gold",
         // e.g. 3 × 50 with 120 gold gives red 150/120.
-        if (pkg >= need) {
+        if (gold >= need) {
             str = "[00FF00]" + StringUtil.format(need) + "[-]";
         } else {
             str = "[ff0000]" + StringUtil.format(need) + "[-]";
         }
 
-        str = str + "/" + StringUtil.format(pkg);
+        str = str + "/" + StringUtil.format(gold);
         return str;
     }
 

@@ -80,8 +80,8 @@ public class MallPanel : BaseMonoBehaviour {
 			// The deposit list is built and sorted by rank once, then reused on later visits.
 			if (goldList == null) {
 				goldList = new ArrayList();
-                foreach (System.Collections.DictionaryEntry aa in Cache.DepositList) {
-                    deposit d=(deposit)aa.Value;
+                foreach (System.Collections.DictionaryEntry entry in Cache.DepositList) {
+                    deposit d=(deposit)entry.Value;
                     goldList.Add(d);
                 }
 
@@ -117,8 +117,8 @@ public class MallPanel : BaseMonoBehaviour {
 		if (tuijianList == null || cailiaoList == null) {
 			tuijianList = new ArrayList ();
 			cailiaoList = new ArrayList ();
-            foreach (System.Collections.DictionaryEntry aa in Cache.MallList) {
-                mall d=(mall)aa.Value;
+            foreach (System.Collections.DictionaryEntry entry in Cache.MallList) {
+                mall d=(mall)entry.Value;
                 if (d.type== "tuijian") {
                     tuijianList.Add(d);
                 }
