@@ -142,14 +142,14 @@ public class BattleData : BaseData
 				if (_effectsInfo != null)
 				{
 					IDictionary ie = _effectsInfo;
-					foreach (DictionaryEntry jsonData2 in ie)
+					foreach (DictionaryEntry entry in ie)
 					{
-						int aInt = Convert.ToInt32(jsonData2.Key.ToString());
-						JsonData test = (JsonData)jsonData2.Value;
-						Effect_hero effect = BaseData.Data.battle.json2info<Effect_hero>(test);
+						int heroId = Convert.ToInt32(entry.Key.ToString());
+						JsonData effectJson = (JsonData)entry.Value;
+						Effect_hero effect = BaseData.Data.battle.json2info<Effect_hero>(effectJson);
 						if (effect != null)
 						{
-							heroList.Add(aInt, effect);
+							heroList.Add(heroId, effect);
 						}
 					}
 				}
