@@ -133,7 +133,7 @@ public class FortuneCatPanel : BaseMonoBehaviour
             TweenScale tw = MovieUtils.getComponent<TweenScale>(showTxt.gameObject);
             tw.delay = 0;
             tw.duration = 0.15f;
-            tw.@from = new Vector2(10, 10);
+            tw.from = new Vector2(10, 10);
             tw.to = new Vector2(1, 1);
             tw.ignoreTimeScale = false;
 
@@ -172,8 +172,8 @@ public class FortuneCatPanel : BaseMonoBehaviour
 
             // Paid knocks start at price entry 1: maxCount 3 and num 3 give 3 - 3 + 1 = 1. Past
             // the end of the table the last price is reused.
-            int num = Data.activity.actCat.num - maxCount + 1;
-            act_neko_price neko_price = (act_neko_price)Cache.ActNekoPriceList[num];
+            int priceIndex = Data.activity.actCat.num - maxCount + 1;
+            act_neko_price neko_price = (act_neko_price)Cache.ActNekoPriceList[priceIndex];
             if (neko_price == null)
                 neko_price = (act_neko_price)Cache.ActNekoPriceList[Cache.ActNekoPriceList.Count - 1];
             ItemInfo item = ResInfo.str2item(neko_price.price);
@@ -211,8 +211,8 @@ public class FortuneCatPanel : BaseMonoBehaviour
             {
                 // This is the same lookup as in show(), so the dialog quotes the price shown on
                 // the panel.
-                int num = Data.activity.actCat.num - maxCount + 1;
-                act_neko_price neko_price = (act_neko_price)Cache.ActNekoPriceList[num];
+                int priceIndex = Data.activity.actCat.num - maxCount + 1;
+                act_neko_price neko_price = (act_neko_price)Cache.ActNekoPriceList[priceIndex];
                 if (neko_price == null)
                     neko_price = (act_neko_price)Cache.ActNekoPriceList[Cache.ActNekoPriceList.Count - 1];
                 ItemInfo item = ResInfo.str2item(neko_price.price);
@@ -221,9 +221,9 @@ public class FortuneCatPanel : BaseMonoBehaviour
                         Manager.Language.GetString("DialogDefaultTitle"),
                         string.Format(Manager.Language.GetString("FortuneCatPanel.DiamondsDialog"), item.num),
                         Data.checkDiamondsTip(DiamondsTip.CatBuy),
-                        (boo, check) =>
+                        (confirmed, check) =>
                         {
-                            if (boo)
+                            if (confirmed)
                             {
                                 showknock();
 
