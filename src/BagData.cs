@@ -43,8 +43,7 @@ public class BagData:BaseData
 		if (list != null) {
 			IDictionary ie = list;
 			foreach (DictionaryEntry jsonData in ie) {
-				ItemInfo itemInfo = null;
-					itemInfo = json2info<ItemInfo> (jsonData.Value as JsonData);
+				ItemInfo itemInfo = json2info<ItemInfo> (jsonData.Value as JsonData);
 					if (itemInfo.flag == 0) {
 						itemInfo.initItem ();
 						itemList.Add (itemInfo.id, itemInfo);

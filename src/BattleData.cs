@@ -329,12 +329,11 @@ public class BattleData : BaseData
 
 	private Hashtable handler;
 
-	public void addBattleCallback (int ftype, Action<int> callback)
+	public void addBattleCallback (int type, Action<int> callback)
 	{
 		if (handler == null) {
 			handler = new Hashtable ();
 		}
-		int type = ftype;
 		// Callbacks are kept per battle type; one callback can be added more than once and will
 		// then run that many times.
 		ArrayList arrCallBack = (ArrayList)handler [type];
@@ -348,9 +347,8 @@ public class BattleData : BaseData
 	/// <summary>
 	/// Does nothing before the first add, because handler is created only there.
 	/// </summary>
-	public void removeBattleCallBack (int ftype, Action<int> callback)
+	public void removeBattleCallBack (int type, Action<int> callback)
 	{
-		int type = ftype;
 		ArrayList arrCallBack = handler == null ? null : (ArrayList)handler [type];
 		if (arrCallBack == null) {
 			return;

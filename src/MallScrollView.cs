@@ -15,11 +15,10 @@ public class MallScrollView : DynamicScrollView {
     /// </summary>
     public GameObject addItem(mall info) {
         GameObject go;
-        GameObject ga = itemObject;
         if (grid) {
-            go = NGUITools.AddChild(grid.gameObject, ga);
+            go = NGUITools.AddChild(grid.gameObject, itemObject);
         } else {
-            go = NGUITools.AddChild(scroll.gameObject, ga);
+            go = NGUITools.AddChild(scroll.gameObject, itemObject);
         }
 
 
@@ -31,11 +30,10 @@ public class MallScrollView : DynamicScrollView {
 
     public GameObject addItem(deposit info) {
         GameObject go;
-        GameObject ga = itemObject;
         if (grid) {
-            go = NGUITools.AddChild(grid.gameObject, ga);
+            go = NGUITools.AddChild(grid.gameObject, itemObject);
         } else {
-            go = NGUITools.AddChild(scroll.gameObject, ga);
+            go = NGUITools.AddChild(scroll.gameObject, itemObject);
         }
 
 
