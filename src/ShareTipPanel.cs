@@ -96,14 +96,14 @@ public class ShareTipPanel : BaseMonoBehaviour {
     /// </summary>
     private void onInfoBack(JsonData msg)
     {
-        int isSharedToday = (int)msg["data"]["day"];
-        if (isSharedToday == 0)
+        int days = (int)msg["data"]["day"];
+        if (days == 0)
         {
             dayTxt.text = Manager.Language.GetString("ShareTipPanel.dayTxt.1", string.Empty);
         }
         else
         {
-            dayTxt.text = isSharedToday + Manager.Language.GetString("ShareTipPanel.dayTxt.2", string.Empty);
+            dayTxt.text = days + Manager.Language.GetString("ShareTipPanel.dayTxt.2", string.Empty);
         }
         ResInfo resInfo = ResInfo.str2info(act_share_res.value);
         numTxt.text = resInfo.num + "";
