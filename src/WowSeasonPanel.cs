@@ -129,14 +129,14 @@ public class WowSeasonPanel : BaseMonoBehaviour {
             // Rewards are looked up by position plus one, not by the entry's rank, so the cache
             // keys start at 1; for example row 0 reads key 1.
             wow_season_rank_reward wowrankreward = (wow_season_rank_reward)Cache.wowseasonrankrewardList[i + 1]; 
-            List<ItemInfo> itemList1 = ResInfo.str2itemList(wowrankreward.reward);
+            List<ItemInfo> rewards = ResInfo.str2itemList(wowrankreward.reward);
 
             // Each reward string may hold at most three items, one per ItemBox. Unused boxes keep
             // their earlier state.
-            for (int j = 0; j < itemList1.Count; j++)
+            for (int j = 0; j < rewards.Count; j++)
             {
                 ItemBox item = itemList[j];
-                item.show(itemList1[j], true);
+                item.show(rewards[j], true);
                 item.gameObject.SetActive(true);
             } 
 
@@ -163,20 +163,20 @@ public class WowSeasonPanel : BaseMonoBehaviour {
            
         // The description entries are read by fixed keys 1 to 5: title, award time, explanation,
         // tip and balance time.
-        wow_season_rank_reward rankreward = (wow_season_rank_reward)Cache.wowseasonrankrewardList[(int)1];
-        wow_season_desc sd = (wow_season_desc)Cache.wowseasondescList[(int)1];
+        wow_season_rank_reward rankreward = (wow_season_rank_reward)Cache.wowseasonrankrewardList[1];
+        wow_season_desc sd = (wow_season_desc)Cache.wowseasondescList[1];
         titleTxt.text = sd.desc;
 
-        wow_season_desc sd1 = (wow_season_desc)Cache.wowseasondescList[(int)2];
+        wow_season_desc sd1 = (wow_season_desc)Cache.wowseasondescList[2];
         awardTimeTxt.text = sd1.desc;
 
-        wow_season_desc sd2 = (wow_season_desc)Cache.wowseasondescList[(int)3];
+        wow_season_desc sd2 = (wow_season_desc)Cache.wowseasondescList[3];
         excalTxt.text = sd2.desc;
 
-        wow_season_desc sd3 = (wow_season_desc)Cache.wowseasondescList[(int)4];
+        wow_season_desc sd3 = (wow_season_desc)Cache.wowseasondescList[4];
         tipTxt.text = sd3.desc ;        
 
-        wow_season_desc sd4 = (wow_season_desc)Cache.wowseasondescList[(int)5];
+        wow_season_desc sd4 = (wow_season_desc)Cache.wowseasondescList[5];
         balanceTimeTxt.text = sd4.desc ; 
 	} 
 
