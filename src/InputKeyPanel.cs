@@ -58,8 +58,7 @@ public class InputKeyPanel : BaseMonoBehaviour
                 invite_reward = (setting_info)Cache.SettingInfo["invite_reward"];
                 invite_level = (setting_info)Cache.SettingInfo["invite_level"];
 
-                string tips = "Lv.";
-                descTxt.text = string.Format(Manager.Language.GetString("InputKeyPanel.descTxt"), tips, invite_level.value);
+                descTxt.text = string.Format(Manager.Language.GetString("InputKeyPanel.descTxt"), "Lv.", invite_level.value);
 
                 if (itemList == null)
                     itemList = new ArrayList { item1, item2, item3, item4, item5, item6 };
