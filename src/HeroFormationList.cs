@@ -9,11 +9,11 @@ public class HeroFormationList : DynamicScrollView
 	public GameObject itemObject;
 	public HeroFireOutPanel firePanel;
 
-	public GameObject addItem(HeroInfo info, bool flag)
+	public GameObject addItem(HeroInfo info, bool withLevel)
 	{
 		GameObject go = addChild(itemObject);
 		HeroUpItem item = go.GetComponent<HeroUpItem>();
-		item.show(info, flag);
+		item.show(info, withLevel);
 		UIEventListener.Get(go).onClick = delegate {
 			firePanel.show(item.info);
 		};

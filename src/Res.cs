@@ -14,21 +14,21 @@ public static class Res
 		return Resources.Load("login/" + name) as Texture;
 	}
 
-	public static void showItemIcon(UISprite sprite, string icon, bool flag)
+	public static void showItemIcon(UISprite sprite, string icon, bool pixelPerfect)
 	{
 		sprite.spriteName = icon;
-		if (flag) {
+		if (pixelPerfect) {
 			sprite.MakePixelPerfect();
 		}
 	}
 
-	public static void showItemIcon(UISprite sprite, ItemInfo item, bool flag)
+	public static void showItemIcon(UISprite sprite, ItemInfo item, bool pixelPerfect)
 	{
-		showItemIcon(sprite, item.baseInfo.icon, flag);
+		showItemIcon(sprite, item.baseInfo.icon, pixelPerfect);
 	}
 
-	public static void showSkillIcon(UISprite sprite, string icon, bool flag)
+	public static void showSkillIcon(UISprite sprite, string icon, bool pixelPerfect)
 	{
-		showItemIcon(sprite, "skill" + icon, flag);
+		showItemIcon(sprite, "skill" + icon, pixelPerfect);
 	}
 }
