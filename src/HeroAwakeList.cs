@@ -11,18 +11,18 @@ public class HeroAwakeList : BaseMonoBehaviour {
 	public HeroWakePanel heroWakePanel;
 	public HeroUpgradePanel heroUpgradePanel;
 	public ExpUsePanel expPanel;
-	private GameObject black2;
+	private GameObject black;
 	private UILabel heroTypeTxt;
 
 	public void Awake(){
 		UIEventListener.Get(popupList.transform.FindChild("qualityType/selectBtn2").gameObject).onClick = QualityClick;
-		black2 = popupList.transform.FindChild("qualityType/black").gameObject;
+		black = popupList.transform.FindChild("qualityType/black").gameObject;
 		heroTypeTxt = popupList.transform.FindChild("qualityType/typeName").gameObject.GetComponent<UILabel>();
 		for (int i = 0; i < 2; i++) {
 			GameObject select = popupList.transform.FindChild("qualityType/Grid/selectListBtn10"+i).gameObject;
 			UIEventListener.Get(select.gameObject).onClick = OnPopItemClick;
 		}
-		UIEventListener.Get(black2).onClick = OnBlackClick;
+		UIEventListener.Get(black).onClick = OnBlackClick;
 	}
 	
 	void OnBlackClick(GameObject go){
@@ -63,7 +63,7 @@ public class HeroAwakeList : BaseMonoBehaviour {
 	private void showOrHidePoplist(bool show){
 		GameObject box = popupList.transform.FindChild("qualityType/Grid").gameObject;
 		box.SetActive(show);
-		black2.SetActive(show);
+		black.SetActive(show);
 	}
 	private void OnPopItemClick(GameObject button){
 		
