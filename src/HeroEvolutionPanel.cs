@@ -173,8 +173,8 @@ public class HeroEvolutionPanel : BaseMonoBehaviour {
 			}
 			costTxt.text = string.Format(Manager.Language.GetString("HeroEvolutionPanel.costTxt", string.Empty), cost.baseInfo.name, color, StringUtil.formatCount(cost.num));
 			//英雄属性显示
-			string[] infos1 = StringUtil.Split(info2.effect,";");
-			string[] infos2 = (info1 != null)?StringUtil.Split(info1.effect,";"):new string[]{"atk:0","hp:0"};
+			string[] nextEffects = StringUtil.Split(info2.effect,";");
+			string[] effects = (info1 != null)?StringUtil.Split(info1.effect,";"):new string[]{"atk:0","hp:0"};
 			string wow_speed_sp1 = info2 != null?(info2.wow_speed_sp != null?info2.wow_speed_sp:"0"):"0";
 			string wow_speed_sp2 = info1 != null?(info1.wow_speed_sp != null?info1.wow_speed_sp:"0"):"0";
 			
@@ -189,9 +189,9 @@ public class HeroEvolutionPanel : BaseMonoBehaviour {
 			speedAdd = System.Convert.ToInt32(wow_speed_sp1) - System.Convert.ToInt32(wow_speed_sp2);
 			powerAdd = System.Convert.ToInt32(wow_power_sp1) - System.Convert.ToInt32(wow_power_sp2);
 
-			for(int i = 0;i<infos1.Length;i++){
-				string[] smallstr = StringUtil.Split(infos1[i],":");
-				string[] orstr = StringUtil.Split(infos2[i],":");
+			for(int i = 0;i<nextEffects.Length;i++){
+				string[] smallstr = StringUtil.Split(nextEffects[i],":");
+				string[] orstr = StringUtil.Split(effects[i],":");
 				if(smallstr[0] == "atk"){
 					atkAdd = System.Convert.ToInt32(smallstr[1])-System.Convert.ToInt32(orstr[1]);
 				}else if(smallstr[0] == "hp"){
