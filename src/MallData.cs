@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class MallData : BaseData
 {
-    public Hashtable msgList;
+    public Hashtable buyCountList;
     public MallData()
     {
     }
@@ -16,7 +16,7 @@ public class MallData : BaseData
 
 	public void init()
 	{
-        this.msgList = new Hashtable();
+        this.buyCountList = new Hashtable();
         if (this.logs != null)
 		{
             // The logs object maps item id to buy count, and both are parsed from their string
@@ -25,7 +25,7 @@ public class MallData : BaseData
 			{
                 var itemId = Convert.ToInt32(dictionaryEntry.Key.ToString());
                 var buyCount = Convert.ToInt32(dictionaryEntry.Value.ToString());
-                this.msgList.Add(itemId, buyCount);
+                this.buyCountList.Add(itemId, buyCount);
 			}
 		}
 	}
@@ -35,9 +35,9 @@ public class MallData : BaseData
 	/// </summary>
 	public int getBuyCount(int id)
 	{
-        if (this.msgList.Contains(id))
+        if (this.buyCountList.Contains(id))
 		{
-            return (int)this.msgList[id];
+            return (int)this.buyCountList[id];
 		}
 		return 0;
 	}
@@ -48,13 +48,13 @@ public class MallData : BaseData
 	/// </summary>
 	public void addBuyCount(int id, int addCount)
 	{
-        if (this.msgList.Contains(id))
+        if (this.buyCountList.Contains(id))
 		{
-            this.msgList[id] = addCount;
+            this.buyCountList[id] = addCount;
 		}
 		else
 		{
-            this.msgList.Add(id, addCount);
+            this.buyCountList.Add(id, addCount);
 		}
 	}
 }
